@@ -1,0 +1,130 @@
+using System;
+using System.Web;
+using System.Data.Entity;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Lanravia;
+using Lanravia.MySystemData;
+using Lanravia.Models;
+
+namespace Lanravia.DAL
+{
+    /// <summary>
+    /// UserConfigService
+    /// </summary>
+    public class UserConfigServices : MySystemDataServiceBase<UserConfig>
+    {
+        /// <summary>
+        /// The table name is the lowercased type name, so renaming UserConfig also renames the
+        /// mapped table.
+        /// </summary>
+        public static string TableName()
+        {
+            Type modelType = typeof(UserConfig);
+            return modelType.Name.ToLower();
+        }
+        #region 默认设置
+
+        /// <summary>
+        /// Maps UserConfig to its table: ID is the required key, every URL column is required with
+        /// a default of 0, the two time columns default by ColumnType_DateTime, and the two IP
+        /// columns are capped at 50 characters with the ColumnType_LimitText default.
+        /// </summary>
+        public override void ModelCreating(DbModelBuilder builder)
+        {
+            builder.Entity<UserConfig>().ToTable(TableName());
+            builder.Entity<UserConfig>().HasKey(m => m.ID);
+            MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.ID), MyDataHelperAbstract.IsUnicode).IsRequired();
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.RegisterUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.LoginUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.LoginOutUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.AccountUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.EditPasswordUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.ForgetUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.ShopcartUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.CheckOutUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.OrdersUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.EditEmailUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.PaymentUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.OrderDetailUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
+            // AddTime and LastTime are routed through the same IsUnicode helper as the text
+            // columns before their DateTime default is applied.
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.AddTime), MyDataHelperAbstract.IsUnicode).IsRequired(), ColumnType_DateTime);
+            // The IP columns call the fluent IsUnicode and HasMaxLength directly rather than the
+            // MySystemDataServiceInit.IsUnicode helper, which the other columns use.
+            MySystemDataServiceInit.HasDefaultValue(builder.Entity<UserConfig>().Property(m => m.AddIP).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(50), ColumnType_LimitText);
+            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.LastTime), MyDataHelperAbstract.IsUnicode).IsRequired(), ColumnType_DateTime);
+            MySystemDataServiceInit.HasDefaultValue(builder.Entity<UserConfig>().Property(m => m.LastIP).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(50), ColumnType_LimitText);
+        }
+
+        /// <summary>
+        /// Builds a map from each UserConfig property name to a flag; only ID is passed true, every
+        /// other column false. The order of entries follows the order of the calls.
+        /// </summary>
+        public static Dictionary<string, bool> GetDataColumn()
+        {
+            Dictionary<string, bool> columnList = new Dictionary<string, bool>();
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.ID, true);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.RegisterUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.LoginUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.LoginOutUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.AccountUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.EditPasswordUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.ForgetUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.ShopcartUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.CheckOutUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.OrdersUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.EditEmailUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.PaymentUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.OrderDetailUrl, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.AddTime, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.AddIP, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.LastTime, false);
+            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.LastIP, false);
+            return columnList;
+        }
+        #endregion
+
+        #region 基于模型的数据操作
+        /// <summary>
+        /// Returns the generated ID only when InsertEntity reports success, otherwise -1, so
+        /// callers must treat -1 as a failed insert rather than a valid key.
+        /// </summary>
+        public static long Insert(UserConfig model)
+        {
+            if (MySystemDataServiceBase.WriteContext.InsertEntity<UserConfig>(model))
+                return model.ID;
+            return -1;
+        }
+        public static bool Update(UserConfig model)
+        {
+            return MySystemDataServiceBase.WriteContext.UpdateEntity<UserConfig>(model);
+        }
+        /// <summary>
+        /// Deletes every row whose ID equals id; the result is whatever DeleteEntity reports.
+        /// </summary>
+        public static bool DeletebyId(long id)
+        {
+            return MySystemDataServiceBase.WriteContext.DeleteEntity<UserConfig>(model => model.ID == id);
+        }
+        public static bool DeleteList(IList<long> idlist)
+        {
+            // The lambda captures idlist and calls Contains on it inside the predicate, so the
+            // list must be non-null when the delete runs.
+            return MySystemDataServiceBase.WriteContext.DeleteEntity<UserConfig>(model => idlist.Contains(model.ID));
+        }
+
+        public static UserConfig GetModelbyId(long Id)
+        {
+            // Asks GetAllList for at most one row matching the ID; a null or empty result maps to
+            // a null return, so callers must check for null before use.
+            var data = MySystemDataServiceBase<UserConfig>.GetAllList(1, model => model.ID == Id, model => model.ID, false);
+            if (data != null && data.Count > 0)
+                return data[0];
+            return null;
+        }
+        #endregion
+    }
+}
