@@ -1,7 +1,6 @@
 using Lanravia.BLL;
 using Lanravia.Enum;
 using Lanravia.Models;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using Lanravia.Enum;
 using Lanravia.Models;
 using Lanravia.MySystemData;
-using Microsoft.Practices.Unity;
 using Newtonsoft.Json;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -2,7 +2,6 @@ using Lanravia.BLL;
 using Lanravia.DAL;
 using Lanravia.Enum;
 using Lanravia.Models;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Lanravia.Models;
 using Lanravia.Enum;
 using System.Linq.Expressions;
-using Lanravia.UIContextBase;
+using static Lanravia.UIContextBase;
 using System.Web;
 
 namespace Lanravia.BLL
@@ -30,7 +30,7 @@ namespace Lanravia.BLL
         {
             System.Collections.Generic.Dictionary<long, string> groupDictionary = MemberUserGroupManager.GetDictionaryTo();
             System.Collections.Generic.Dictionary<string, string> statusList = MemberUsersManager.GetStatusShow();
-            FlexiGrid flexiGrid = UIContextBase.UIContextBase.SimpleGrid("Member_ApiManager", Command + "List");
+            FlexiGrid flexiGrid = UIContextBase.SimpleGrid("Member_ApiManager", Command + "List");
             flexiGrid.SetUsePager(true)
                 .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<Lanravia.Models.MemberUsers>(m => m.ID), false, "left", 50))
                 .AddGridColumn(new GridColumn("头像", "Avatar", GridServiceFun.Creat<Lanravia.Models.MemberUsers>(m => LinkHelper.GetImage("followtips", m.Avatar, "", 56, 16, "")), false, "center", 60))
@@ -64,7 +64,7 @@ namespace Lanravia.BLL
             }
 
             flexiGrid.AddGridSearch(new GridSearch(DoNetControl.TextInput, false, "Mobile", "手机号码"))
-                .AddGridSearch(new GridSearch(DoNetControl.TextInput, true, "Umail", "邮箱地址",""))
+                .AddGridSearch(new GridSearch(DoNetControl.TextInput, true, "Email", "邮箱地址",""))
                 .AddGridSearch(new GridSearch(DoNetControl.TextInput, true, "UserName", "用户名"))
                 .AddGridSearch(new GridSearch(DoNetControl.DropDownList, true, "Status", "请选择状态", "", 100, GetStatusShow()));
             return flexiGrid;
@@ -76,7 +76,7 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static FormValidator GetFormValidator(string groupName, bool isInsert = false)
         {
-            FormValidator formValidator = UIContextBase.UIContextBase.SimpleFormValidator("基本信息", "PermissionsAdminGetFormValidator");
+            FormValidator formValidator = UIContextBase.SimpleFormValidator("基本信息", "PermissionsAdminGetFormValidator");
             formValidator.SetGroup(groupName);
             formValidator.AddFormValidatorItem(op =>
                 op.Creat<Lanravia.Models.MemberUsers>("国家区码", m => m.CountryCode, DoNetControl.TextInput).SetDefaultValue("")

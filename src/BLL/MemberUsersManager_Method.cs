@@ -3,6 +3,7 @@ using Lanravia.Models;
 using Lanravia.Enum;
 using System.Linq.Expressions;
 using System.Web;
+using static Lanravia.UIContextBase;
 
 namespace Lanravia.BLL
 {
@@ -46,7 +47,7 @@ namespace Lanravia.BLL
             if (UploadConfigManager.GetConfigByCache().UserFileMonthLimit > 0)
             {
                 long count = UserFilesManager.GetCount(li => (li.AddIp == IP || li.UserID == userID)
-                        && li.UserFilesType == UserFilesType.评论图片 
+                        && li.UserFilesType == Enum.UserFilesType.评论图片 
                         && li.AddTime > startTime);
                 if (count >= UploadConfigManager.GetConfigByCache().UserEvaluateImageMonthLimit)
                 {
@@ -59,7 +60,7 @@ namespace Lanravia.BLL
             if (UploadConfigManager.GetConfigByCache().UserFileDayLimit > 0)
             {
                 long count = UserFilesManager.GetCount(li =>(li.AddIp == IP || li.UserID == userID)
-                    && li.UserFilesType == UserFilesType.评论图片 && li.AddTime > startTime);
+                    && li.UserFilesType == Enum.UserFilesType.评论图片 && li.AddTime > startTime);
                 if (count >= UploadConfigManager.GetConfigByCache().UserEvaluateImageDayLimit)
                 {
                     result.Set(false, 1001, "您超过了每天限制的上传数量,请下次再试！");
@@ -75,7 +76,7 @@ namespace Lanravia.BLL
                 {
                     MemberUserLogManager.Insert(MemberUsersLogType.上传评价图片, model.ID, model.Mobile, model.Email, model.UserName, filename);//会员操作日志
                 }
-                UserFilesManager.UploadFile(model, UploadHelper.FileUpload, UserFilesType.评论图片, filename, isCache);
+                UserFilesManager.UploadFile(model, UploadHelper.FileUpload, Enum.UserFilesType.评论图片, filename, isCache);
             }
             return result;
         }
@@ -232,7 +233,7 @@ namespace Lanravia.BLL
                     userModel.UserPass = EncodingUserPass(remodel.UserPass);
                     if (DAL.MemberUsersServices.Update(userModel))
                     {
-                        MemberUserLogManager.Insert(MemberUsersLogType.忘记密码, userModel.ID, userModel.Mobile, userModel.Mobile, userModel.UserName, "密码重置成功(手机)！");
+                        MemberUserLogManager.Insert(MemberUsersLogType.忘记密码, userModel.ID, userModel.Mobile, userModel.Email, userModel.UserName, "密码重置成功(手机)！");
                         UserLoginDeviceManager.EditPass(userModel.ID, 0);//重置该账号登录的所有设备
                         result.Set(true, 1011, "密码重置成功,请使用新密码登录！");
                     }

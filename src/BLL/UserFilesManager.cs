@@ -35,7 +35,7 @@ namespace Lanravia.BLL
                                                                                       // Avatars are shown as an image thumbnail that links
                                                                                       // to the file; every other type is shown as a plain
                                                                                       // link.
-                                                                                      if (m.UserFilesType != UserFilesType.头像)
+                                                                                      if (m.UserFilesType != Enum.UserFilesType.头像)
                                                                                       {
                                                                                           return LinkHelper.GetLink(m.FilePath, m.FilePath);
                                                                                       }
@@ -84,7 +84,7 @@ namespace Lanravia.BLL
         {
             // The enum value passed in only selects the enum type; the list covers every
             // UserFilesType member.
-            var data = EnumExtensions.GetValueNameList(UserFilesType.头像);
+            var data = EnumExtensions.GetValueNameList(Enum.UserFilesType.头像);
             Dictionary<string, string> dic = new Dictionary<string, string>();
             if (data != null)
             {
@@ -110,7 +110,7 @@ namespace Lanravia.BLL
         /// <param name="fileName"></param>
         /// <param name="isCache"></param>
         /// <returns></returns>
-        public static ResultModel UploadFile(MemberUsers user, IFileUpload fileUpload, UserFilesType userImagesType, string fileName, bool isCache)
+        public static ResultModel UploadFile(MemberUsers user, IFileUpload fileUpload, Enum.UserFilesType userImagesType, string fileName, bool isCache)
         {
             ResultModel model = new ResultModel("UploadUserImage", 0, false);
             // A disabled account is refused like a missing one, so no record is written for it.

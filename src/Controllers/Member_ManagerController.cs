@@ -79,7 +79,7 @@ namespace Lanravia.Controllers
             {
                 // ToSetHtml fills the form with the stored group. The form posts to
                 // MemberUserGroupEdit on Member_ApiManager.
-                var result = Lanravia.BLL.MemberUserGroupManager.GetFormValidator().SetPostFormValidator("Member_ApiManager", "MemberUserGroupEdit", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(_MemberUserGroupModel);
+                var result = Lanravia.BLL.MemberUserGroupManager.GetFormValidator("1").SetPostFormValidator("Member_ApiManager", "MemberUserGroupEdit", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(_MemberUserGroupModel);
                 dataModel.FormItemList = new HtmlString(result.Value);
                 sb.Append(ScriptHelper.GetScriptPath(SystemUIHelper.GetRequiredScriptList(true).Lanravia_AddRangeOrCover(result.Key)));
             }
@@ -88,7 +88,7 @@ namespace Lanravia.Controllers
                 // When no group is found, an empty form is still rendered so the page keeps its
                 // layout. The alert appended below then shows the message and goes back.
                 _MemberUserGroupModel = new MemberUserGroup();
-                var result = Lanravia.BLL.MemberUserGroupManager.GetFormValidator().SetPostFormValidator("Member_ApiManager", "MemberUserGroupEdit", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(_MemberUserGroupModel);
+                var result = Lanravia.BLL.MemberUserGroupManager.GetFormValidator("1").SetPostFormValidator("Member_ApiManager", "MemberUserGroupEdit", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(_MemberUserGroupModel);
                 dataModel.FormItemList = new HtmlString(result.Value);
                 sb.Append(ScriptHelper.GetScriptPath(SystemUIHelper.GetRequiredScriptList(true).Lanravia_AddRangeOrCover(result.Key)));
                 // Runs after the form scripts are added, so Alert is defined by the time this
@@ -120,7 +120,7 @@ namespace Lanravia.Controllers
             sb.Append(ScriptHelper.GetInIframeScript(dataModel.GetSysUrl()));
             // A blank model gives an empty add form. The form posts to MemberUserGroupAdd.
             MemberUserGroup yunyingController = new MemberUserGroup();
-            var result = Lanravia.BLL.MemberUserGroupManager.GetFormValidator().SetPostFormValidator("Member_ApiManager", "MemberUserGroupAdd", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(yunyingController);
+            var result = Lanravia.BLL.MemberUserGroupManager.GetFormValidator("1").SetPostFormValidator("Member_ApiManager", "MemberUserGroupAdd", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(yunyingController);
             dataModel.FormItemList = new HtmlString(result.Value);
             sb.Append(ScriptHelper.GetScriptPath(SystemUIHelper.GetRequiredScriptList(true).Lanravia_AddRangeOrCover(result.Key)));
 
@@ -308,7 +308,7 @@ namespace Lanravia.Controllers
             // Only one user-centre configuration is edited here: the first record returned. When
             // none exists yet, an empty model is used, so saving the form creates the first
             // record.
-            var model = Lanravia.BLL.UserConfigManager.GetModelbyAsc();
+            var model = Lanravia.UserConfigManager.GetModelbyAsc();
             if (model == null)
             {
                 model = new UserConfig();
@@ -316,7 +316,7 @@ namespace Lanravia.Controllers
 
             // Unlike the other forms, this one is rendered without SetLanguage, so the site's
             // AddEditTranslate is not applied.
-            var result = Lanravia.BLL.UserConfigManager.GetFormValidator().SetPostFormValidator("Member_apimanager", "UserConfig", "", "", "", false, "", "", true, true).ToSetHtml(model);
+            var result = Lanravia.UserConfigManager.GetFormValidator("1").SetPostFormValidator("Member_apimanager", "UserConfig", "", "", "", false, "", "", true, true).ToSetHtml(model);
             dataModel.FormItemList = new HtmlString(result.Value);
             StringBuilder sb = new StringBuilder();
             sb.Append(ScriptHelper.GetInIframeScript(dataModel.GetSysUrl()));

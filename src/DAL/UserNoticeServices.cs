@@ -167,8 +167,8 @@ namespace Lanravia.DAL
             var parames = new MyDataParameter();
             foreach (KeyValuePair<string, bool> item in GetDataColumn())
             {
-                // Columns flagged true in GetDataColumn are skipped here, along with ID.
-                if (!item.Value && item.Key != nameof(model.ID) && item.Key != "userId")
+                // Columns flagged true in GetDataColumn are skipped here, along with ID and UserID.
+                if (!item.Value && item.Key != nameof(model.ID) && item.Key != nameof(model.UserID))
                 {
                     // Every other column is sent as a named parameter, so all users receive the
                     // same value from the model.

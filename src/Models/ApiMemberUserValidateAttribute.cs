@@ -18,13 +18,15 @@ namespace Lanravia.Models
     public class ApiMemberUserValidateAttribute : ApiAnalyticsAttribute
     {
         private bool IsThrow = true;
+        private bool IsClientValidate = true;
         public const string userIdName = "user_Id";
         public const string accessTokenName = "access_Token";
         public const string clientIdName = "clientId";
 
-        public ApiMemberUserValidateAttribute(bool isUpload = false, bool isThrow = true)
+        public ApiMemberUserValidateAttribute(bool isUpload = false, bool isThrow = true, bool isClientValidate = true)
         {
             IsThrow = isThrow;
+            IsClientValidate = isClientValidate;
             if (isUpload)
             {
                 UploadHelper.UpdateCookie();
@@ -52,7 +54,7 @@ namespace Lanravia.Models
 
             ResultModel result = new ResultModel("base", lang);
             //验证客户端是否允许请求
-            if (PageClientIdSecurityManager.CheckFireWall(Dictionary.GetStringValue(clientIdName, "")) == false)
+            if (IsClientValidate && CheckFireWall(Dictionary.GetStringValue(clientIdName, "")) == false)
             {
                 filterContext.Response = filterContext.Request.CreateResponse(HttpStatusCode.Forbidden, result.Set(false, 503, "您的请求被拒绝！"));
                 return;

@@ -27,7 +27,7 @@ namespace Lanravia.Models
         {
             base.OnActionExecuting(filterContext);
             //验证客户端是否允许请求
-            if (PageClientIdSecurityManager.CheckFireWall(filterContext.HttpContext?.Session.SessionID) == false)
+            if (ApiMemberUserValidateAttribute.CheckFireWall(filterContext.HttpContext?.Session.SessionID) == false)
             {
                 filterContext.Result = new HttpStatusCodeResult(HttpStatusCode.ServiceUnavailable);
                 return;

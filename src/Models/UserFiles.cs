@@ -28,7 +28,7 @@ namespace Lanravia.Models
         /// <summary>
         /// 文件类型
         /// </summary>		
-        public UserFilesType UserFilesType { get; set; }
+        public Enum.UserFilesType UserFilesType { get; set; }
 
         /// <summary>
         /// 文件路径

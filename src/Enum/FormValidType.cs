@@ -1,0 +1,23 @@
+namespace Lanravia.Enum
+{
+    /// <summary>
+    /// 输入限制类型
+    /// </summary>
+    public enum FormValidType
+    {
+        /// <summary>
+        /// 按字符长度限制
+        /// </summary>
+        字符串 = 0,
+        Length = 0,
+        Str = 0,
+        Must = 0,
+
+        /// <summary>
+        /// 按数值范围限制
+        /// </summary>
+        数字 = 1,
+        Double = 1,
+        range = 1
+    }
+}

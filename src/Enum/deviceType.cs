@@ -1,0 +1,43 @@
+namespace Lanravia.Enum
+{
+    /// <summary>
+    /// 设备类型：1为H5网站；2为android设备，3为iOS设备，4为微信小程序，未定义的为0
+    /// </summary>
+    public enum deviceType
+    {
+        /// <summary>
+        /// 未定义
+        /// </summary>
+        Unknown = 0,
+        // The four H5 names share the value 1. In this order ToString() of the value gives "Web"
+        // on Mono.
+        /// <summary>
+        /// H5网站（同 Web）
+        /// </summary>
+        web = 1,
+        /// <summary>
+        /// H5网站（同 Web）
+        /// </summary>
+        wap = 1,
+        /// <summary>
+        /// H5网站
+        /// </summary>
+        Web = 1,
+        /// <summary>
+        /// H5网站（同 Web）
+        /// </summary>
+        页面版本 = 1,
+        /// <summary>
+        /// android设备
+        /// </summary>
+        Android = 2,
+        /// <summary>
+        /// iOS设备
+        /// </summary>
+        IOS = 3,
+        /// <summary>
+        /// 微信小程序
+        /// </summary>
+        WX = 4
+    }
+}

@@ -1,0 +1,9 @@
+namespace Lanravia
+{
+    /// <summary>
+    /// 数据实体
+    /// </summary>
+    public interface IModels
+    {
+    }
+}
