@@ -7,6 +7,7 @@ namespace Lanravia
     /// 异步搜索选择的接口基类：子类是一个 Web API 控制器，由 GetRegUrl 注册路由，
     /// 表单用 GetApiUrl 取搜索地址、用 GetTitleSelectedList 显示已选项、用 HasItems 校验提交值
     /// </summary>
+    [ChosenSelectAjaxConfiguration]
     public abstract class IChosenSelectAjaxHelper : ApiController
     {
         /// <summary>

@@ -47,27 +47,28 @@ namespace Lanravia
         /// <summary>
         /// 表格一页数据：{page, total, rows:[{id, cell:[各列的值..., 各行按钮的值...]}]}，id 为行的 ID
         /// </summary>
-        public static object ToResultJson<T>(UIContextBase.FlexiGrid grid, int page, long total, IList<T> rows)
+        public static Dictionary<string, object> ToResultJson<T>(UIContextBase.FlexiGrid grid, int page, long total, IList<T> rows)
         {
-            return new
+            return new Dictionary<string, object>
             {
-                page = page,
-                total = total,
-                rows = (rows ?? new List<T>()).Select(row => new
-                {
-                    id = UI.GetValueString(row, "ID"),
-                    cell = grid.Columns.Select(c => c.Fun(row)).Concat(grid.ColumnButtons.Select(b => b.Fun(row)))
-                        .Select(v => Convert.ToString(v, CultureInfo.InvariantCulture) ?? "").ToList()
-                }).ToList()
+                { "page", page },
+                { "total", total },
+                { "rows", (rows ?? new List<T>()).Select(row => new Dictionary<string, object>
+                    {
+                        { "id", UI.GetValueString(row, "ID") },
+                        { "cell", grid.Columns.Select(c => c.Fun(row)).Concat(grid.ColumnButtons.Select(b => b.Fun(row)))
+                            .Select(v => Convert.ToString(v, CultureInfo.InvariantCulture) ?? "").ToList() }
+                    }).ToList() }
             };
         }
 
         /// <summary>
-        /// 当前站点后台页面（/manager/{webId}/控制器/动作）或接口（/api/{webId}/控制器/动作）的地址
+        /// 后台页面或接口的地址：与当前后台页面同级的 ../控制器/动作
+        /// （页面与接口的路由都是 manager/{webId}/{controller}/{action}）
         /// </summary>
-        internal static string GetUrl(bool isApi, string controller, string action)
+        internal static string GetUrl(string controller, string action)
         {
-            return (isApi ? "/api/" : "/manager/") + GetWebId() + "/" + controller + "/" + action;
+            return "../" + controller + "/" + action;
         }
 
         /// <summary>

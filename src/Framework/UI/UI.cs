@@ -69,7 +69,7 @@ namespace Lanravia
         }
 
         /// <summary>
-        /// 控件类型列表（名称 → 名称）
+        /// 控件类型列表（值的名称 → 显示名称）
         /// </summary>
         public static Dictionary<string, string> GetDoNetControlList()
         {
@@ -77,7 +77,7 @@ namespace Lanravia
         }
 
         /// <summary>
-        /// 正则验证类型列表（名称 → 名称）
+        /// 正则验证类型列表（值的名称 → 显示名称）
         /// </summary>
         public static Dictionary<string, string> GetValidTypeList()
         {
@@ -85,7 +85,7 @@ namespace Lanravia
         }
 
         /// <summary>
-        /// 输入限制类型列表（名称 → 名称）
+        /// 输入限制类型列表（值的名称 → 显示名称）
         /// </summary>
         public static Dictionary<string, string> GetFormValidTypeList()
         {
@@ -93,14 +93,18 @@ namespace Lanravia
         }
 
         /// <summary>
-        /// 枚举每个值一项，键与文字都是该值的 ToString()
+        /// 枚举每个值一项：键是该值的 ToString()，文字是该值最先声明的名称
         /// </summary>
         static Dictionary<string, string> GetEnumList(Type enumType)
         {
             var list = new Dictionary<string, string>();
-            foreach (var v in System.Enum.GetValues(enumType))
+            foreach (var f in enumType.GetFields(BindingFlags.Public | BindingFlags.Static))
             {
-                list[v.ToString()] = v.ToString();
+                string key = f.GetValue(null).ToString();
+                if (!list.ContainsKey(key))
+                {
+                    list.Add(key, f.Name);
+                }
             }
             return list;
         }

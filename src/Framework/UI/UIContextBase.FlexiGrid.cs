@@ -106,7 +106,7 @@ namespace Lanravia
             public KeyValuePair<List<string>, string> ToHtml()
             {
                 var sb = new StringBuilder();
-                sb.Append("<div class=\"admin-grid\" data-url=\"" + Attr(SystemUIHelper.GetUrl(true, controller, listAction)) + "\" data-rp=\"20\">\n");
+                sb.Append("<div class=\"admin-grid\" data-url=\"" + Attr(SystemUIHelper.GetUrl(controller, listAction)) + "\" data-rp=\"20\">\n");
                 sb.Append("<form class=\"admin-grid-search\">\n");
                 foreach (var s in Searches)
                 {
@@ -129,7 +129,7 @@ namespace Lanravia
                 sb.Append("<div class=\"admin-grid-buttons\">\n");
                 foreach (var b in Buttons)
                 {
-                    sb.Append("<button type=\"button\" data-name=\"" + Attr(b.Name) + "\" data-" + (b.Type == GridButtonType.Add ? "open" : "post") + "=\"" + Attr(SystemUIHelper.GetUrl(b.Type != GridButtonType.Add, b.Controller, b.Action)) + "\">" + Html(b.Title) + "</button>\n");
+                    sb.Append("<button type=\"button\" data-name=\"" + Attr(b.Name) + "\" data-" + (b.Type == GridButtonType.Add ? "open" : "post") + "=\"" + Attr(SystemUIHelper.GetUrl(b.Controller, b.Action)) + "\">" + Html(b.Title) + "</button>\n");
                 }
                 sb.Append("</div>\n");
                 sb.Append("<table class=\"admin-grid-table\">\n<thead><tr><th><input type=\"checkbox\" class=\"admin-grid-all\" /></th>");
@@ -139,7 +139,7 @@ namespace Lanravia
                 }
                 foreach (var c in ColumnButtons)
                 {
-                    sb.Append("<th data-field=\"" + Attr(c.Name) + "\" data-link=\"" + Attr(SystemUIHelper.GetUrl(false, c.Controller, c.Url)) + "\" style=\"width:" + c.Width + "px;text-align:" + Attr(c.Align) + "\">" + Html(c.Title) + "</th>");
+                    sb.Append("<th data-field=\"" + Attr(c.Name) + "\" data-link=\"" + Attr(SystemUIHelper.GetUrl(c.Controller, c.Url)) + "\" style=\"width:" + c.Width + "px;text-align:" + Attr(c.Align) + "\">" + Html(c.Title) + "</th>");
                 }
                 sb.Append("</tr></thead>\n<tbody></tbody>\n</table>\n");
                 if (usePager)

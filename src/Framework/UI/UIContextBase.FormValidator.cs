@@ -70,11 +70,11 @@ namespace Lanravia
             }
 
             /// <summary>
-            /// 表单提交到当前站点的 控制器/动作 接口；其余参数为调用方传入的提交选项，本表单不使用
+            /// 表单提交到 控制器/动作 接口；其余参数为调用方传入的提交选项，本表单不使用
             /// </summary>
             public FormValidator SetPostFormValidator(string controller, string action, string successUrl, string errorUrl, string confirmText, bool isConfirm, string beforeScript, string afterScript, bool isAjax, bool isAlert)
             {
-                postUrl = SystemUIHelper.GetUrl(true, controller, action);
+                postUrl = SystemUIHelper.GetUrl(controller, action);
                 return this;
             }
 
@@ -135,7 +135,7 @@ namespace Lanravia
                         var options = UI.GetOptions(item.Param);
                         if (value != "" && !options.Any(o => o.Value == value))
                         {
-                            options.Insert(0, new ChosenDisableModel { Value = value, Title = value });
+                            options.Insert(0, new ChosenDisableModel { Value = value, Title = item.Placeholder });
                         }
                         foreach (var o in options)
                         {
