@@ -3,7 +3,6 @@
 // ("name:password:menu1,menu2;name2:password2:menu1"), puts that PermissionsAdmin into the session
 // under AdminHelper.SessionKey (read by ApiAdminValidateAttribute/PageAdminValidateAttribute) and
 // redirects to ReturnUrl. Register it as a route: new Route("admin/login", new AdminSignInHandler()).
-using System.Configuration;
 using System.Linq;
 using System.Web;
 using System.Web.Routing;
@@ -77,7 +76,7 @@ namespace Lanravia
         /// </summary>
         private static PermissionsAdmin FindAdmin(string userName, string password)
         {
-            string[] accounts = (ConfigurationManager.AppSettings["AdminAccounts"] ?? DefaultAccounts).Split(';');
+            string[] accounts = AppSettingsHelper.GetString("AdminAccounts", DefaultAccounts).Split(';');
             for (int i = 0; i < accounts.Length; i++)
             {
                 string[] parts = accounts[i].Split(':');

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Web;
 using System.Web.SessionState;
 using Lanravia.MySystemData;
@@ -38,6 +39,10 @@ namespace Lanravia.Member.Tests
                 }
                 MySystemDataServiceInit.ConnectionString = server + ";Database=" + db;
                 System.Web.HttpContext.Current = null;
+                // settings are read once; under Mono that cannot happen inside a hand-made request
+                RuntimeHelpers.RunClassConstructor(typeof(AppSettingsHelper).TypeHandle);
+                RuntimeHelpers.RunClassConstructor(typeof(EmailHelper).TypeHandle);
+                HttpRuntime.Cache.Insert("TestHelper", 1);
                 MySystemDataServiceInit.CreateTables();
                 // linq2db reads its configuration once; that must happen outside a request
                 MySystemDataServiceBase<Models.MemberUsers>.GetCount();

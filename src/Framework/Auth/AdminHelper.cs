@@ -1,4 +1,3 @@
-using System.Configuration;
 using Lanravia.Models;
 
 namespace Lanravia
@@ -18,7 +17,7 @@ namespace Lanravia
         /// </summary>
         public static string LoginUrl
         {
-            get { return ConfigurationManager.AppSettings["AdminLoginUrl"] ?? "/admin/login"; }
+            get { return AppSettingsHelper.GetString("AdminLoginUrl", "/admin/login"); }
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using System.Configuration;
 
 namespace Lanravia
@@ -8,11 +9,16 @@ namespace Lanravia
     public static class AppSettingsHelper
     {
         /// <summary>
+        /// appSettings，首次使用时读取一次
+        /// </summary>
+        static readonly NameValueCollection settings = new NameValueCollection(ConfigurationManager.AppSettings);
+
+        /// <summary>
         /// 取字符串
         /// </summary>
         public static string GetString(string key, string defaultValue)
         {
-            return ConfigurationManager.AppSettings[key] ?? defaultValue;
+            return settings[key] ?? defaultValue;
         }
 
         /// <summary>
@@ -21,7 +27,7 @@ namespace Lanravia
         public static int GetInt(string key, int defaultValue)
         {
             int value;
-            return int.TryParse(ConfigurationManager.AppSettings[key], out value) ? value : defaultValue;
+            return int.TryParse(settings[key], out value) ? value : defaultValue;
         }
 
         /// <summary>
@@ -30,7 +36,7 @@ namespace Lanravia
         public static long GetLong(string key, long defaultValue)
         {
             long value;
-            return long.TryParse(ConfigurationManager.AppSettings[key], out value) ? value : defaultValue;
+            return long.TryParse(settings[key], out value) ? value : defaultValue;
         }
 
         /// <summary>
@@ -39,7 +45,7 @@ namespace Lanravia
         public static bool GetBool(string key, bool defaultValue)
         {
             bool value;
-            return bool.TryParse(ConfigurationManager.AppSettings[key], out value) ? value : defaultValue;
+            return bool.TryParse(settings[key], out value) ? value : defaultValue;
         }
     }
 }

@@ -17,6 +17,11 @@ namespace Lanravia
     public static class EmailHelper
     {
         /// <summary>
+        /// Web.config 的 smtp 设置，首次使用时读取一次
+        /// </summary>
+        static readonly SmtpSection Smtp = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+
+        /// <summary>
         /// 邮件设置（读取 Web.config appSettings）
         /// </summary>
         public static EmailOption Option { get; } = new EmailOption()
@@ -69,7 +74,7 @@ namespace Lanravia
             }
             try
             {
-                var section = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+                var section = Smtp;
                 using (var client = new SmtpClient())
                 using (var message = new MailMessage())
                 {
