@@ -7,7 +7,7 @@ using Lanravia.Models;
 namespace Lanravia
 {
     /// <summary>
-    /// 管理页面验证：未登录管理员转到登录页，没有菜单权限返回 403
+    /// 管理页面验证：未登录管理员转到登录页，没有菜单权限返回 403 及提示
     /// </summary>
     public class PageAdminValidateAttribute : PageAnalyticsAttribute
     {
@@ -36,9 +36,11 @@ namespace Lanravia
                 filterContext.Result = new RedirectResult(AdminHelper.LoginUrl + "?ReturnUrl=" + HttpUtility.UrlEncode(filterContext.HttpContext.Request.RawUrl));
                 return;
             }
-            if (!string.IsNullOrEmpty(MenuName) && !AdminHelper.CheckMenus(admin, MenuName).success)
+            ResultModel result = AdminHelper.CheckMenus(admin, MenuName);
+            if (!string.IsNullOrEmpty(MenuName) && !result.success)
             {
-                filterContext.Result = new HttpStatusCodeResult(HttpStatusCode.Forbidden);
+                filterContext.HttpContext.Response.StatusCode = (int)HttpStatusCode.Forbidden;
+                filterContext.Result = new ContentResult() { Content = HttpUtility.HtmlEncode(result.showMessage), ContentType = "text/html; charset=utf-8" };
                 return;
             }
             AuthorizeIHelper.SetPrincipal(new ClaimsPrincipal(new AuthorizeIdentity<PermissionsAdmin>(admin)));
