@@ -83,8 +83,8 @@ namespace Lanravia
             var list = MemberUsersManager.GetAllList(mylimit, mypage, out total,
                 new Dictionary<Expression<Func<MemberUsers, object>>, bool>
                     {
-                        {model=>model.AddTime,true},
-                        {model=>model.ID,true}
+                        {model=>model.AddTime,false},
+                        {model=>model.ID,false}
                     }, swhere);
 
             var data = new List<ChosenSelectAjaxModel>();

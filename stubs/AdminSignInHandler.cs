@@ -2,7 +2,7 @@
 // It checks a name and password against the admins listed in the appSettings key "AdminAccounts"
 // ("name:password:menu1,menu2;name2:password2:menu1"), puts that PermissionsAdmin into the session
 // under AdminHelper.SessionKey (read by ApiAdminValidateAttribute/PageAdminValidateAttribute) and
-// redirects to ReturnUrl. Register it as a route: new Route("admin/login", new AdminSignInHandler()).
+// redirects to ReturnUrl. Global registers it as the route AdminHelper.LoginUrl.
 using System.Linq;
 using System.Web;
 using System.Web.Routing;
@@ -45,11 +45,7 @@ namespace Lanravia
         /// </summary>
         public void ProcessRequest(System.Web.HttpContext context)
         {
-            string returnUrl = context.Request["ReturnUrl"] ?? "";
-            if (!returnUrl.StartsWith("/") || returnUrl.StartsWith("//"))
-            {
-                returnUrl = "/";
-            }
+            string returnUrl = context.Request["ReturnUrl"] ?? "/";
             string message = "";
             if (context.Request.HttpMethod == "POST")
             {

@@ -81,7 +81,7 @@ namespace Lanravia.Member.Tests
             return MySystemDataServiceBase<PermissionsLog>.GetCount();
         }
 
-        static Dictionary<string, string> Form(params string[] kv)
+        internal static Dictionary<string, string> Form(params string[] kv)
         {
             var form = new Dictionary<string, string> { { "page", "1" }, { "rp", "20" } };
             for (int i = 0; i < kv.Length; i += 2)

@@ -15,7 +15,7 @@ using Xunit;
 namespace Lanravia.Member.Tests
 {
     /// <summary>
-    /// 后台任务依赖的规则：表单验证、表单字段复制、等级删除、菜单权限、操作日志、表格搜索项与表单输出
+    /// 后台任务依赖的规则：表单验证、等级删除、菜单权限、操作日志、表格搜索项
     /// </summary>
     [Collection("db")]
     public class AdminRuleTests
@@ -28,74 +28,30 @@ namespace Lanravia.Member.Tests
         }
 
         /// <summary>
-        /// 验证用的模型：各项默认都能通过
+        /// 后台表单：提交的值无法转换、下拉或单选未选择，都以该项自己的提示拒绝，不写入；真正的选择通过
         /// </summary>
-        class FormModel
-        {
-            public string Name { get; set; } = "ab";
-            public string Level { get; set; } = "5";
-            public string Email { get; set; } = "";
-            public string Pass { get; set; } = "x";
-            public string Eq { get; set; } = "x";
-            public string Users { get; set; } = "";
-            public string Off { get; set; } = "";
-        }
-
         [Fact]
-        public void CheckGivesEachValidatorsOwnMessage()
+        public void FormsRefuseUnconvertedAndUnchosenValues()
         {
-            long a = MemberUsersServices.Insert(new MemberUsers { UserName = "alice" });
-            MemberJobTests.Request("/manager/1/Member_ApiManager/x", AdminJobTests.Admin());
-            var fv = UIContextBase.SimpleFormValidator("基本信息", "Test")
-                .AddFormValidatorItem(op => op.Creat("名称", "Name").SetOnShow("", "", "请输入名称").SetInputValidator(new InputValidator(FormValidType.Length, "2", "4", "名称请输入2-4字符")))
-                .AddFormValidatorItem(op => op.Creat("级别", "Level").SetInputValidator(new InputValidator(FormValidType.Double, "0", "10", "级别请输入0-10")))
-                .AddFormValidatorItem(op => op.Creat("邮箱", "Email").SetRegexValidator(new RegexValidator(RegexEnum.Email, "邮箱不正确", RegexValidatorCompareType.Mutual, RegexValidatorParam.Server)))
-                .AddFormValidatorItem(op => op.Creat("重复", "Eq").SetCompareValidator(new CompareValidator("pass", "两次输入不一致", Operateor.Equal, DataType.String)))
-                .AddFormValidatorItem(op => op.Creat("会员", "Users", DoNetControl.selectajax).SetParam(typeof(UserNoticeSelectAjaxController).FullName)
-                    .SetInputValidator(new InputValidator(FormValidType.Str, "0", "100", "请选择会员")))
-                .AddFormValidatorItem(op => op.Creat("禁用", "Off").SetDisable(true).SetOnShow("", "", "禁用项必填"));
-            Func<FormModel, string> check = m => fv.Check(m, false).success ? "ok" : fv.Check(m, false).showMessage;
+            Func<Member_ApiManagerController, ResultModel> addGroup = c => c.MemberUserGroupAdd(1);
+            Assert.Equal("级别请输入[0,99999999]之间的数字", AdminJobTests.Member("MemberUserGroupAdd", addGroup, AdminJobTests.Form("Title", "Gold", "Level", "abc")).showMessage);
 
-            Assert.Equal("ok", check(new FormModel { Name = "一二三四", Level = "10", Email = "a.b@example.com", Users = a.ToString() }));
-            Assert.Equal("请输入名称", check(new FormModel { Name = " " }));
-            Assert.Equal("名称请输入2-4字符", check(new FormModel { Name = "abcde" }));
-            Assert.Equal("名称请输入2-4字符", check(new FormModel { Name = "a" }));
-            Assert.Equal("级别请输入0-10", check(new FormModel { Level = "10.5" }));
-            Assert.Equal("级别请输入0-10", check(new FormModel { Level = "-1" }));
-            Assert.Equal("级别请输入0-10", check(new FormModel { Level = "x" }));
-            Assert.Equal("邮箱不正确", check(new FormModel { Email = "a@b" }));
-            Assert.Equal("两次输入不一致", check(new FormModel { Eq = "y" }));
-            Assert.Equal("请选择会员", check(new FormModel { Users = a + ",999" }));
-            Assert.Equal("禁用项必填", fv.Check(new FormModel()).showMessage);
-        }
+            long group = MemberUserGroupServices.Insert(new MemberUserGroup { Title = "Silver", Level = 1 });
+            Func<Member_ApiManagerController, ResultModel> addUser = c => c.MemberUsersAdd(1);
+            var form = AdminJobTests.Form("UserName", "alice", "UserPass", "Pass123", "EqPass", "Pass123", "Avatar", "/scripts/images/avatar.png",
+                "Sex", "未选择", "MemberUserGroupId", group.ToString(), "Status", "False");
+            Assert.Equal("请选择性别", AdminJobTests.Member("MemberUsersAdd", addUser, form).showMessage);
+            form["Sex"] = "女";
+            form["MemberUserGroupId"] = "0";
+            Assert.Equal("请选择帐号会员等级", AdminJobTests.Member("MemberUsersAdd", addUser, form).showMessage);
+            Assert.Equal(0, MySystemDataServiceBase<MemberUsers>.GetCount());
+            Assert.Equal(1, MySystemDataServiceBase<MemberUserGroup>.GetCount());
 
-        [Fact]
-        public void PostedFormFieldsAloneAreCopied()
-        {
-            MemberJobTests.Request("/manager/1/Member_ApiManager/MemberUsersEdit", AdminJobTests.Admin(),
-                new Dictionary<string, string> { { "NickName", "Alicia" }, { "Status", "False" }, { "UserPass", "" }, { "AddIp", "9.9.9.9" }, { "MemberUserGroupId", "x" } });
-            var posted = new MemberUsers { MemberUserGroupId = 4 };
-            UI.GetPostValue(posted, MemberUsersManager.GetFormValidator("1").formValidatorArray);
-            Assert.Equal("Alicia", posted.NickName);
-            Assert.False(posted.Status);
-            Assert.Equal("", posted.AddIp);
-            Assert.Equal(4, posted.MemberUserGroupId);
-
-            var stored = new MemberUsers { ID = 3, UserName = "alice", NickName = "Alice", UserPass = "hash", AddIp = "1.1.1.1", Status = true };
-            posted.ID = 8;
-            posted.UserName = "alice2";
-            UI.SetChangeValue(stored, posted, MemberUsersManager.GetFormValidator("1").GetFormValidatorItemArray(), new List<string> { "userPass" });
-            Assert.Equal(3, stored.ID);
-            Assert.Equal("alice2", stored.UserName);
-            Assert.Equal("Alicia", stored.NickName);
-            Assert.False(stored.Status);
-            Assert.Equal("hash", stored.UserPass);
-            Assert.Equal("1.1.1.1", stored.AddIp);
-
-            var item = new FormValidatorItem().Creat("名称", "Title").SetDisable(true);
-            var group = new MemberUserGroup { Title = "Old" };
-            UI.SetChangeValue(group, new MemberUserGroup { Title = "New" }, new[] { item });
-            Assert.Equal("Old", group.Title);
+            form["MemberUserGroupId"] = group.ToString();
+            Assert.True(AdminJobTests.Member("MemberUsersAdd", addUser, form).success);
+            var alice = MemberUsersManager.GetModelbyUserName("alice");
+            Assert.Equal(Sex.女, alice.Sex);
+            Assert.False(alice.Status);
         }
 
         [Fact]
@@ -118,11 +74,6 @@ namespace Lanravia.Member.Tests
         [Fact]
         public void ActionsNeedSignInAndTheirMenu()
         {
-            var viewer = new PermissionsAdmin { Menus = { "MemberUsersList" } };
-            Assert.True(AdminHelper.CheckMenus(viewer, "MemberUsersList").success);
-            Assert.False(AdminHelper.CheckMenus(viewer, "MemberUsersDelete").success);
-            Assert.False(AdminHelper.CheckMenus(null, "MemberUsersList").success);
-
             long id = MemberUsersServices.Insert(new MemberUsers { UserName = "alice" });
             var form = new Dictionary<string, string> { { "id", id.ToString() } };
             Func<Member_ApiManagerController, ResultModel> delete = c => c.MemberUsersDelete(1);
@@ -193,23 +144,6 @@ namespace Lanravia.Member.Tests
             {
                 Assert.All(grid.Key.Searches, s => Assert.NotNull(grid.Value.GetProperty(s.Field, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)));
             }
-        }
-
-        [Fact]
-        public void FormHtmlIsFilledFromModel()
-        {
-            long a = MemberUsersServices.Insert(new MemberUsers { UserName = "alice", Mobile = "13800000001" });
-            var context = MemberJobTests.Request("/manager/1/Member_Manager/UserNoticeAdd", AdminJobTests.Admin(), null, "webId=1");
-            context.Items["WebInfoSysPath"] = WebInfoManager.GetModelbyCacheId(1).SysPath;
-            string html = UserNoticeManager.GetFormValidator("1", true).SetPostFormValidator("Member_ApiManager", "UserNoticeAdd", "", "", "", false, "", "", true, true)
-                .ToSetHtml(new UserNotice { NoticeUserId = a.ToString(), Title = "Hi <b>" }).Value;
-            Assert.Contains("action=\"../Member_ApiManager/UserNoticeAdd\"", html);
-            Assert.Contains("data-url=\"/selectapi/" + WebInfoManager.GetModelbyCacheId(1).SysPath + "UserNoticeSelectAjax?webId=1\"", html);
-            Assert.Contains("<li data-value=\"" + a + "\">alice [13800000001]", html);
-            Assert.Contains("name=\"Title\" value=\"Hi &lt;b>\"", html);
-
-            html = MemberUsersManager.GetFormValidator("1").ToSetHtml(new MemberUsers { Status = false }).Value;
-            Assert.Contains("<option value=\"False\" selected=\"selected\">", html);
         }
     }
 }

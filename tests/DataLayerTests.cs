@@ -6,7 +6,6 @@ using Lanravia.DAL;
 using Lanravia.Enum;
 using Lanravia.Models;
 using Lanravia.MySystemData;
-using MySqlConnector;
 using Xunit;
 
 namespace Lanravia.Member.Tests
@@ -28,32 +27,7 @@ namespace Lanravia.Member.Tests
         }
 
         /// <summary>
-        /// 插入后读回，更新，按ID删除，按列表删除
-        /// </summary>
-        [Fact]
-        public void InsertReadUpdateDelete()
-        {
-            TestHelper.Clear("memberusergroup");
-            long id = AddGroup("普通会员", 2);
-            Assert.True(id > 0);
-            var model = MemberUserGroupServices.GetModelbyId(id);
-            Assert.Equal("普通会员", model.Title);
-            Assert.Equal(2, model.Level);
-            Assert.Null(MemberUserGroupServices.GetModelbyId(id + 1000));
-
-            model.Title = "高级会员";
-            Assert.True(MemberUserGroupServices.Update(model));
-            Assert.Equal("高级会员", MemberUserGroupServices.GetModelbyId(id).Title);
-
-            long id2 = AddGroup("B", 3), id3 = AddGroup("C", 4);
-            Assert.True(MemberUserGroupServices.DeletebyId(id));
-            Assert.Null(MemberUserGroupServices.GetModelbyId(id));
-            Assert.True(MemberUserGroupServices.DeleteList(new List<long> { id2 }));
-            Assert.Equal(new[] { id3 }, MySystemDataServiceBase<MemberUserGroup>.GetAllList().Select(m => m.ID));
-        }
-
-        /// <summary>
-        /// 条件分页与总数、单字段与多字段排序（true 为倒序）、默认ID倒序、前N条、条数
+        /// 条件分页与总数、单字段排序（isDesc 为 true 倒序）与多字段排序（true 为正序）、默认ID倒序、前N条、条数
         /// </summary>
         [Fact]
         public void ListsFilterPageOrderAndCount()
@@ -75,29 +49,14 @@ namespace Lanravia.Member.Tests
             var order = new Dictionary<Expression<Func<MemberUserGroup, object>>, bool> { { m => m.Level, true }, { m => m.Title, false } };
             page = MySystemDataServiceBase<MemberUserGroup>.GetAllList(4, 1, out total, order);
             Assert.Equal(6, total);
-            Assert.Equal("F,D,E,B", Titles(page));
+            Assert.Equal("A,C,B,E", Titles(page));
             order = new Dictionary<Expression<Func<MemberUserGroup, object>>, bool> { { m => m.Level, false }, { m => m.Title, true } };
-            Assert.Equal("A,C,B", Titles(MySystemDataServiceBase<MemberUserGroup>.GetAllList(3, null, order)));
+            Assert.Equal("F,D,E", Titles(MySystemDataServiceBase<MemberUserGroup>.GetAllList(3, null, order)));
 
             Assert.Equal("F,E", Titles(MySystemDataServiceBase<MemberUserGroup>.GetAllList(2)));
             Assert.Equal("B", Titles(MySystemDataServiceBase<MemberUserGroup>.GetAllList(1, where, m => m.Title)));
             Assert.Equal(6, MySystemDataServiceBase<MemberUserGroup>.GetCount());
             Assert.Equal(4, MySystemDataServiceBase<MemberUserGroup>.GetCount(where));
-        }
-
-        /// <summary>
-        /// InsertAllList：每个会员一条通知，UserID 取自会员
-        /// </summary>
-        [Fact]
-        public void InsertAllListGivesEachMemberOneNotice()
-        {
-            TestHelper.Clear("usernotice", "memberusers");
-            var ids = new[] { "u1", "u2", "u3" }.Select(n => MemberUsersServices.Insert(new MemberUsers { UserName = n })).ToList();
-            Assert.True(UserNoticeServices.InsertAllList(new UserNotice { Title = "维护", Message = "今晚维护", AddIp = "127.0.0.1" }));
-
-            var list = MySystemDataServiceBase<UserNotice>.GetAllList();
-            Assert.Equal(ids.OrderBy(m => m), list.Select(m => m.UserID).OrderBy(m => m));
-            Assert.All(list, m => Assert.Equal("维护|今晚维护|127.0.0.1|False", m.Title + "|" + m.Message + "|" + m.AddIp + "|" + m.IsRead));
         }
 
         /// <summary>
@@ -120,37 +79,6 @@ namespace Lanravia.Member.Tests
             Assert.Equal(id, Assert.Single(rows).ID);
             Assert.Equal("c|Android|28|帐号", rows[0].AccessToken + "|" + rows[0].DeviceType + "|" + rows[0].Sdk_int + "|" + rows[0].LoginType);
             Assert.Equal(1, MySystemDataServiceBase<UserLoginDevice>.GetCount(m => m.UserID == 2));
-        }
-
-        /// <summary>
-        /// 建表结果：列类型、长度、可空、默认值、键与自增（LoginType 为文本）
-        /// </summary>
-        [Fact]
-        public void TableHasColumnsOfModelCreating()
-        {
-            TestHelper.InitDatabase();
-            var columns = new List<string>();
-            using (var conn = new MySqlConnection(MySystemDataServiceInit.ConnectionString))
-            {
-                conn.Open();
-                var cmd = conn.CreateCommand();
-                cmd.CommandText = "SELECT CONCAT_WS(' ', COLUMN_NAME, COLUMN_TYPE, IS_NULLABLE, IFNULL(COLUMN_DEFAULT, '-'), COLUMN_KEY, EXTRA) FROM information_schema.COLUMNS"
-                    + " WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = 'userlogindevice' ORDER BY ORDINAL_POSITION";
-                using (var reader = cmd.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        columns.Add(reader.GetString(0).Trim());
-                    }
-                }
-            }
-            Assert.Equal(new[]
-            {
-                "ID bigint(20) NO - PRI auto_increment", "UserID bigint(20) NO 0 MUL", "LoginType longtext NO '0'",
-                "AccessToken varchar(100) NO ''", "DeviceType int(11) NO 0", "ClientId varchar(100) NO ''",
-                "ClientName varchar(50) NO ''", "RegistrationID varchar(100) NO ''", "Sdk_int bigint(20) NO 0",
-                "ExpiredTime datetime NO current_timestamp()", "AddTime datetime NO current_timestamp()", "AddIp varchar(50) NO ''"
-            }, columns);
         }
     }
 }

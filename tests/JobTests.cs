@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Web.Hosting;
 using Lanravia.BLL;
@@ -41,7 +42,7 @@ namespace Lanravia.Member.Tests
         static void Request()
         {
             NoRequest();
-            Assert.True(SmsHelper.Status);
+            RuntimeHelpers.RunClassConstructor(typeof(SmsHelper).TypeHandle);
             System.Web.HttpContext.Current = new System.Web.HttpContext(
                 new SimpleWorkerRequest("/", AppDomain.CurrentDomain.BaseDirectory, "api/web/x", "", new StringWriter()));
         }

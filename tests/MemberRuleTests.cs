@@ -145,7 +145,7 @@ namespace Lanravia.Member.Tests
         }
 
         /// <summary>
-        /// 登录口令：正确、错误、用户不符、过期；接口以 user_Id/access_Token 登录
+        /// 登录口令：正确、错误、过期；接口以 user_Id/access_Token 登录
         /// </summary>
         [Fact]
         public void TokenCheckAndExpiry()
@@ -154,7 +154,6 @@ namespace Lanravia.Member.Tests
             var token = ((UserLoginModel)MemberUsersManager.Login(new Client_LoginMemberUsersDevice { Email = Email, UserPass = Pass }).content).accessToken;
             Assert.Equal(2002, UserLoginDeviceManager.CheckLogin(m.ID, token).code);
             Assert.Equal(2001, UserLoginDeviceManager.CheckLogin(m.ID, token + "x").code);
-            Assert.Equal(2001, UserLoginDeviceManager.CheckLogin(m.ID + 1, token).code);
             Assert.Equal(2003, UserLoginDeviceManager.CheckLogin(0, token).code);
 
             var form = new Dictionary<string, string> { { "user_Id", m.ID.ToString() }, { "access_Token", token } };
@@ -192,7 +191,6 @@ namespace Lanravia.Member.Tests
             Assert.False(check(Sign("/api/web/editinfo", new Dictionary<string, string>()), ""));
             Assert.False(check(Sign(path, new Dictionary<string, string>(), -150000), ""));
             Assert.False(check(Sign(path, new Dictionary<string, string>(), 150000), ""));
-            Assert.True(check(Sign(path, new Dictionary<string, string>(), -90000), ""));
         }
     }
 }

@@ -13,12 +13,9 @@ namespace Lanravia
         public const string SessionKey = "PermissionsAdmin";
 
         /// <summary>
-        /// 管理员登录页地址（appSettings "AdminLoginUrl"，默认 /admin/login）
+        /// 管理员登录页地址
         /// </summary>
-        public static string LoginUrl
-        {
-            get { return AppSettingsHelper.GetString("AdminLoginUrl", "/admin/login"); }
-        }
+        public const string LoginUrl = "/admin/login";
 
         /// <summary>
         /// 得到 Session 中已登录的管理员，未登录为null

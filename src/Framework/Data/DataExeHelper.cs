@@ -22,9 +22,6 @@ namespace Lanravia.Data
         {
             Sql = sql;
             ParameterArray = parameters ?? new MyDataParameter();
-            Option = option;
-            Compare = compare;
-            Value = value;
         }
 
         /// <summary>
@@ -36,21 +33,6 @@ namespace Lanravia.Data
         /// 参数
         /// </summary>
         public MyDataParameter ParameterArray { get; }
-
-        /// <summary>
-        /// 执行方式
-        /// </summary>
-        public DataExeOption Option { get; }
-
-        /// <summary>
-        /// 结果比较方式
-        /// </summary>
-        public DataExeCompare Compare { get; }
-
-        /// <summary>
-        /// 比较值
-        /// </summary>
-        public int Value { get; }
 
         /// <summary>
         /// 插入语句的新ID在执行结果里的键名（空则不取）

@@ -11,8 +11,6 @@ namespace Lanravia.Data
         public DataExeWhereParam(string column, DataFieldCompareType compareType, DataFieldParamAs paramAs, object value)
         {
             Column = column;
-            CompareType = compareType;
-            ParamAs = paramAs;
             Value = value;
         }
 
@@ -20,16 +18,6 @@ namespace Lanravia.Data
         /// 列名
         /// </summary>
         public string Column { get; }
-
-        /// <summary>
-        /// 比较方式
-        /// </summary>
-        public DataFieldCompareType CompareType { get; }
-
-        /// <summary>
-        /// 值的传入方式
-        /// </summary>
-        public DataFieldParamAs ParamAs { get; }
 
         /// <summary>
         /// 值

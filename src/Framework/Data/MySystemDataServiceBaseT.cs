@@ -46,7 +46,7 @@ namespace Lanravia.MySystemData
         }
 
         /// <summary>
-        /// 分页列表，多字段排序（值为 true 表示倒序）
+        /// 分页列表，多字段排序（值为 true 表示正序，false 表示倒序）
         /// </summary>
         public static IList<T> GetAllList(int pageSize, int pageIndex, out long doCount, Dictionary<Expression<Func<T, object>>, bool> linqOrder, Expression<Func<T, bool>> linqWhere = null)
         {
@@ -72,7 +72,7 @@ namespace Lanravia.MySystemData
         }
 
         /// <summary>
-        /// 前N条列表，多字段排序（值为 true 表示倒序）
+        /// 前N条列表，多字段排序（值为 true 表示正序，false 表示倒序）
         /// </summary>
         public static IList<T> GetAllList(int count, Expression<Func<T, bool>> linqWhere, Dictionary<Expression<Func<T, object>>, bool> linqOrder)
         {
@@ -106,7 +106,7 @@ namespace Lanravia.MySystemData
 
         private static Dictionary<Expression<Func<T, object>>, bool> ToOrder(Expression<Func<T, object>> linqOrder, bool isDesc)
         {
-            return linqOrder == null ? null : new Dictionary<Expression<Func<T, object>>, bool> { { linqOrder, isDesc } };
+            return linqOrder == null ? null : new Dictionary<Expression<Func<T, object>>, bool> { { linqOrder, !isDesc } };
         }
 
         private static IQueryable<T> OrderBy(IQueryable<T> query, Dictionary<Expression<Func<T, object>>, bool> linqOrder)
@@ -117,7 +117,7 @@ namespace Lanravia.MySystemData
                 var m = Expression.Parameter(typeof(T), "m");
                 linqOrder = new Dictionary<Expression<Func<T, object>>, bool>
                 {
-                    { Expression.Lambda<Func<T, object>>(Expression.Convert(Expression.Property(m, "ID"), typeof(object)), m), true }
+                    { Expression.Lambda<Func<T, object>>(Expression.Convert(Expression.Property(m, "ID"), typeof(object)), m), false }
                 };
             }
             IOrderedQueryable<T> ordered = null;
@@ -125,11 +125,11 @@ namespace Lanravia.MySystemData
             {
                 if (ordered == null)
                 {
-                    ordered = item.Value ? query.OrderByDescending(item.Key) : query.OrderBy(item.Key);
+                    ordered = item.Value ? query.OrderBy(item.Key) : query.OrderByDescending(item.Key);
                 }
                 else
                 {
-                    ordered = item.Value ? ordered.ThenByDescending(item.Key) : ordered.ThenBy(item.Key);
+                    ordered = item.Value ? ordered.ThenBy(item.Key) : ordered.ThenByDescending(item.Key);
                 }
             }
             return ordered;

@@ -137,24 +137,11 @@ namespace Lanravia.MySystemData
         }
 
         /// <summary>
-        /// 已加载程序集里所有非抽象的 MySystemDataServiceBase&lt;T&gt; 子类
+        /// 本程序集里所有非抽象的 MySystemDataServiceBase&lt;T&gt; 子类
         /// </summary>
         private static IEnumerable<Type> GetServiceTypes()
         {
-            var assemblyName = typeof(MySystemDataServiceBase).Assembly.GetName().Name;
-            return AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a.GetName().Name == assemblyName || a.GetReferencedAssemblies().Any(n => n.Name == assemblyName))
-                .SelectMany(a =>
-                {
-                    try
-                    {
-                        return a.GetTypes();
-                    }
-                    catch (ReflectionTypeLoadException ex)
-                    {
-                        return ex.Types.Where(t => t != null).ToArray();
-                    }
-                })
+            return typeof(MySystemDataServiceBase).Assembly.GetTypes()
                 .Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && GetModelType(t) != null);
         }
 
@@ -193,7 +180,7 @@ namespace Lanravia.MySystemData
                 var index = GetAnnotation(column, "Index") as IndexAnnotation;
                 if (index != null && GetColumnType(column) != "LONGTEXT")
                 {
-                    lines.Add((index.Indexes.Any(m => m.IsUnique) ? "UNIQUE KEY" : "KEY") + " `IX_" + column.Name + "` (`" + column.Name + "`)");
+                    lines.Add("KEY `IX_" + column.Name + "` (`" + column.Name + "`)");
                 }
             }
             return "CREATE TABLE IF NOT EXISTS `" + set.Table + "` (" + string.Join(", ", lines) + ") ENGINE=InnoDB DEFAULT CHARSET=utf8mb4";
@@ -204,20 +191,11 @@ namespace Lanravia.MySystemData
             switch (column.TypeName.ToLower())
             {
                 case "nvarchar":
-                case "varchar":
                     return column.IsMaxLength || column.MaxLength == null ? "LONGTEXT" : "VARCHAR(" + column.MaxLength + ")";
                 case "nvarchar(max)":
-                case "varchar(max)":
                     return "LONGTEXT";
                 case "bit":
                     return "TINYINT(1)";
-                case "datetime":
-                case "datetime2":
-                    return "DATETIME";
-                case "decimal":
-                    return "DECIMAL(" + column.Precision + "," + column.Scale + ")";
-                case "float":
-                    return "DOUBLE";
                 default:
                     return column.TypeName.ToUpper();
             }

@@ -47,11 +47,11 @@ namespace Lanravia
             });
 
             // 管理员登录（替身）和后台页面
-            RouteTable.Routes.Add(new Route("admin/login", new AdminSignInHandler()));
+            RouteTable.Routes.Add(new Route(AdminHelper.LoginUrl.TrimStart('/'), new AdminSignInHandler()));
             RouteTable.Routes.MapRoute("Manager", "manager/{webId}/{controller}/{action}", null, new { webId = @"\d+" });
 
             TimeSpan interval = TimeSpan.FromMinutes(AppSettingsHelper.GetInt("Job.IntervalMinutes", 10));
-            jobTimer = new Timer(RunJobs, null, interval, interval);
+            jobTimer = new Timer(RunJobs, interval, interval, Timeout.InfiniteTimeSpan);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Lanravia
         }
 
         /// <summary>
-        /// 执行每个定时任务，参数取配置 Job.类名，记录每次的结果
+        /// 执行每个定时任务，参数取配置 Job.类名，记录每次的结果；全部执行完后再等一个间隔（state）
         /// </summary>
         private static void RunJobs(object state)
         {
@@ -88,6 +88,7 @@ namespace Lanravia
                     LogHelper.DeBug(type.Name + ": " + ex);
                 }
             }
+            jobTimer.Change((TimeSpan)state, Timeout.InfiniteTimeSpan);
         }
     }
 }

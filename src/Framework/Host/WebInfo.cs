@@ -1,22 +1,14 @@
-using System;
-
 namespace Lanravia
 {
     /// <summary>
     /// 站点信息
     /// </summary>
-    [Serializable]
     public class WebInfo
     {
         /// <summary>
         /// 站点ID
         /// </summary>
         public long ID { get; set; }
-
-        /// <summary>
-        /// 站点名称
-        /// </summary>
-        public string Title { get; set; } = string.Empty;
 
         /// <summary>
         /// 站点语言

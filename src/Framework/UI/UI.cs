@@ -14,7 +14,8 @@ namespace Lanravia
     public static class UI
     {
         /// <summary>
-        /// 把提交的表单中各项的值（按字段名）转换后写入模型；未提交的项和禁止操作的项保持原值
+        /// 把提交的表单中各项的值（按字段名）转换后写入模型；未提交的项和禁止操作的项保持原值，
+        /// 无法转换的项也保持原值，并记入 GetUnconvertedFields
         /// </summary>
         public static void GetPostValue(object model, IEnumerable<FormValidatorItem> items)
         {
@@ -42,10 +43,25 @@ namespace Lanravia
                 }
                 catch
                 {
+                    GetUnconvertedFields(true).Add(item.Field);
                     continue;
                 }
                 p.SetValue(model, value);
             }
+        }
+
+        /// <summary>
+        /// 本次请求中提交的值无法转换为字段类型的字段名（不分大小写）；没有时 create 为 false 返回 null
+        /// </summary>
+        internal static HashSet<string> GetUnconvertedFields(bool create = false)
+        {
+            var items = System.Web.HttpContext.Current?.Items;
+            var fields = items?[typeof(UI)] as HashSet<string>;
+            if (fields == null && create)
+            {
+                items[typeof(UI)] = fields = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            }
+            return fields;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using System.Web;
 using Lanravia.Enum;
 
 namespace Lanravia
@@ -148,16 +147,6 @@ namespace Lanravia
                 }
                 sb.Append("</div>\n");
                 return new KeyValuePair<List<string>, string>(new List<string> { SystemUIHelper.AdminScript }, sb.ToString());
-            }
-
-            static string Attr(string s)
-            {
-                return HttpUtility.HtmlAttributeEncode(s ?? "");
-            }
-
-            static string Html(string s)
-            {
-                return HttpUtility.HtmlEncode(s ?? "");
             }
         }
     }

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Web;
 using Lanravia.Enum;
 
 namespace Lanravia
@@ -32,21 +31,15 @@ namespace Lanravia
             }
 
             /// <summary>
-            /// 组名（本表单的各项都属于该组）
-            /// </summary>
-            public string Group { get; private set; } = "";
-
-            /// <summary>
             /// 表单各项
             /// </summary>
             public List<FormValidatorItem> formValidatorArray { get; } = new List<FormValidatorItem>();
 
             /// <summary>
-            /// 设置组名
+            /// 设置组名；本表单不分组
             /// </summary>
             public FormValidator SetGroup(string group)
             {
-                Group = group;
                 return this;
             }
 
@@ -170,7 +163,7 @@ namespace Lanravia
             }
 
             /// <summary>
-            /// 验证模型：必填、长度或数值范围、正则、异步选择项是否存在、与另一字段相等；
+            /// 验证模型：提交的值能否转换、必填、长度或数值范围、正则、异步选择项是否存在、与另一字段相等；
             /// 不通过时返回该项自己的提示。isCheckDisabled 为 false 时不验证禁止操作的项
             /// </summary>
             public ResultModel Check(object model, bool isCheckDisabled = true)
@@ -200,6 +193,10 @@ namespace Lanravia
             {
                 string value = UI.GetValueString(model, item.Field);
                 var input = item.InputValidator;
+                if (UI.GetUnconvertedFields()?.Contains(item.Field) == true)
+                {
+                    return input != null ? input.ErrorMessage : item.Tip;
+                }
                 if (string.IsNullOrWhiteSpace(value))
                 {
                     if (item.RequiredMessage != "")
@@ -209,7 +206,7 @@ namespace Lanravia
                 }
                 else
                 {
-                    if (input != null && !CheckInput(input, value))
+                    if (input != null && !CheckInput(input, value, UI.GetProperty(model, item.Field)?.GetValue(model)))
                     {
                         return input.ErrorMessage;
                     }
@@ -230,12 +227,16 @@ namespace Lanravia
             }
 
             /// <summary>
-            /// 长度（字符数）或数值是否在界限内，界限为空表示不限
+            /// 长度（字符数）或数值是否在界限内，界限为空表示不限；必选的数字与枚举字段（原值 raw）按数值
             /// </summary>
-            static bool CheckInput(InputValidator input, string value)
+            static bool CheckInput(InputValidator input, string value, object raw)
             {
                 double number = value.Length;
-                if (input.Type == FormValidType.数字 && !double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                if (input.Type == FormValidType.Must && (raw is System.Enum || raw is int || raw is long))
+                {
+                    number = Convert.ToDouble(raw, CultureInfo.InvariantCulture);
+                }
+                else if (input.Type == FormValidType.数字 && !double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
                 {
                     return false;
                 }
@@ -257,16 +258,6 @@ namespace Lanravia
             static IChosenSelectAjaxHelper GetSelectAjaxHelper(FormValidatorItem item)
             {
                 return (IChosenSelectAjaxHelper)Activator.CreateInstance(Type.GetType((string)item.Param, true));
-            }
-
-            static string Attr(string s)
-            {
-                return HttpUtility.HtmlAttributeEncode(s ?? "");
-            }
-
-            static string Html(string s)
-            {
-                return HttpUtility.HtmlEncode(s ?? "");
             }
         }
     }

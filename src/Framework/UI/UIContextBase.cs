@@ -1,3 +1,5 @@
+using System.Web;
+
 namespace Lanravia
 {
     /// <summary>
@@ -23,6 +25,22 @@ namespace Lanravia
         public static FormValidator SimpleFormValidator(string title, string formKey)
         {
             return new FormValidator(title, formKey);
+        }
+
+        /// <summary>
+        /// HTML 属性值编码
+        /// </summary>
+        static string Attr(string s)
+        {
+            return HttpUtility.HtmlAttributeEncode(s ?? "");
+        }
+
+        /// <summary>
+        /// HTML 文本编码
+        /// </summary>
+        static string Html(string s)
+        {
+            return HttpUtility.HtmlEncode(s ?? "");
         }
     }
 }

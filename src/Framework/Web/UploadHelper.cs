@@ -30,10 +30,6 @@ namespace Lanravia
         /// <param name="isCache">是否缓存文件（由文件记录标明，保存位置相同）</param>
         public static ResultModel JqueryUploaderUpload(HttpPostedFile file, UploadType type, bool isCache)
         {
-            if (file == null || file.InputStream == null)
-            {
-                return new ResultModel("Upload", 0, false).Set(false, 1001, "请选择上传的文件！");
-            }
             return Save(file.InputStream, type);
         }
 
