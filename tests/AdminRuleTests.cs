@@ -126,6 +126,28 @@ namespace Lanravia.Member.Tests
             }
         }
 
+        /// <summary>
+        /// 表格接口：没有请求体（GET 或空的 POST）时不加搜索条件列出
+        /// </summary>
+        [Fact]
+        public void ListsAnswerRequestsWithNoBody()
+        {
+            var lists = new (string action, Func<Member_ApiManagerController, ResultModel> call)[]
+            {
+                ("MemberUserGroupList", c => c.MemberUserGroupList(1, null)),
+                ("MemberUsersList", c => c.MemberUsersList(1, null)),
+                ("MemberUserLogList", c => c.MemberUserLogList(1, null)),
+                ("UserFilesList", c => c.UserFilesList(1, null)),
+                ("UserLoginDeviceList", c => c.UserLoginDeviceList(1, null)),
+                ("UserNoticeList", c => c.UserNoticeList(1, null))
+            };
+            foreach (var list in lists)
+            {
+                Assert.True(AdminJobTests.Member(list.action, list.call).success, list.action);
+            }
+            Assert.True(AdminJobTests.Api("MemberUsersAccountList", (MemberUsersAccount_ApiManagerController c) => c.MemberUsersAccountList(1, null)).success);
+        }
+
         [Fact]
         public void GridSearchesBindToListFilters()
         {

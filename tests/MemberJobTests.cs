@@ -204,6 +204,21 @@ namespace Lanravia.Member.Tests
             Assert.Equal(m.ID, file.UserID);
             Assert.Equal(Lanravia.Enum.UserFilesType.评论图片, file.UserFilesType);
             Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file.FilePath.TrimStart('/'))));
+
+            // 每天的数量为 0 时不限
+            var config = UploadConfigManager.GetConfigByCache();
+            config.UserEvaluateImageDayLimit = 0;
+            try
+            {
+                Assert.Null(Validate("UploadRateImg", "/api/web/uploadrateimg", session));
+                AddFile("b.png", new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0 });
+                r = new Member_WebController().UploadRateImg();
+                Assert.True(r.success, r.showMessage);
+            }
+            finally
+            {
+                config.UserEvaluateImageDayLimit = 30;
+            }
         }
 
         [Fact]

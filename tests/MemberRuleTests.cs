@@ -62,6 +62,7 @@ namespace Lanravia.Member.Tests
             AddEmailCode("d@example.com", "3333", 0);
             Assert.Equal(6007, UserEmailValidateManager.CheckRegisteCode("d@example.com", "3333").code);
             Assert.Equal(6003, UserEmailValidateManager.CheckRegisteCode("d@example.com", "3333").code);
+            Assert.Equal(2003, UserEmailValidateManager.CheckCode("d@example.com", "3333").code);
 
             NewMember();
             Assert.Equal(1006, UserMobileValidateManager.SendForgetCode("86", Mobile).code);

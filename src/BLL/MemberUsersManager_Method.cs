@@ -44,7 +44,7 @@ namespace Lanravia.BLL
 
             var IP = IPUrlHelper.GetIP();
             var startTime = DateTime.Now.AddMonths(-1);
-            if (UploadConfigManager.GetConfigByCache().UserFileMonthLimit > 0)
+            if (UploadConfigManager.GetConfigByCache().UserEvaluateImageMonthLimit > 0)
             {
                 long count = UserFilesManager.GetCount(li => (li.AddIp == IP || li.UserID == userID)
                         && li.UserFilesType == Enum.UserFilesType.评论图片 
@@ -57,7 +57,7 @@ namespace Lanravia.BLL
             }
             startTime = DateTime.Now.Date;
 
-            if (UploadConfigManager.GetConfigByCache().UserFileDayLimit > 0)
+            if (UploadConfigManager.GetConfigByCache().UserEvaluateImageDayLimit > 0)
             {
                 long count = UserFilesManager.GetCount(li =>(li.AddIp == IP || li.UserID == userID)
                     && li.UserFilesType == Enum.UserFilesType.评论图片 && li.AddTime > startTime);
@@ -233,6 +233,7 @@ namespace Lanravia.BLL
                     userModel.UserPass = EncodingUserPass(remodel.UserPass);
                     if (DAL.MemberUsersServices.Update(userModel))
                     {
+                        RemoveCache();
                         MemberUserLogManager.Insert(MemberUsersLogType.忘记密码, userModel.ID, userModel.Mobile, userModel.Email, userModel.UserName, "密码重置成功(手机)！");
                         UserLoginDeviceManager.EditPass(userModel.ID, 0);//重置该账号登录的所有设备
                         result.Set(true, 1011, "密码重置成功,请使用新密码登录！");
@@ -453,6 +454,7 @@ namespace Lanravia.BLL
                     userModel.Email = model.newEmail;
                     if (DAL.MemberUsersServices.Update(userModel))
                     {
+                        RemoveCache();
                         MemberUserLogManager.Insert(MemberUsersLogType.修改邮箱, userModel.ID, userModel.Mobile, userModel.Email, userModel.UserName, "邮箱修改成功(邮箱)！");
                         result.Set(true, 1011, "邮箱修改成功！");
                     }
@@ -499,6 +501,7 @@ namespace Lanravia.BLL
                     userModel.UserPass = EncodingUserPass(remodel.UserPass);
                     if (DAL.MemberUsersServices.Update(userModel))
                     {
+                        RemoveCache();
                         MemberUserLogManager.Insert(MemberUsersLogType.忘记密码, userModel.ID, userModel.Mobile, userModel.Email, userModel.UserName, "密码重置成功(邮箱)！");
                         UserLoginDeviceManager.EditPass(userModel.ID, 0);//重置该账号登录的所有设备
                         result.Set(true, 1011, "密码重置成功,请使用新密码登录！");

@@ -1079,15 +1079,13 @@ namespace Lanravia.BLL
                 result.Set(false, 2002, "请先获取邮箱验证码！");
                 goto _end;
             }
-            // Unlike the typed checks, a used row is not rejected here. A matching code can
-            // succeed again until ExpiredTime, and returns code 2006 each time.
-            if (emailModel.ExpiredTime < TimeHelper.Now)
+            // As in the typed checks, a used row is reported as expired, so each code can succeed
+            // only once.
+            if (emailModel.Status || emailModel.ExpiredTime < TimeHelper.Now)
             {
                 result.Set(false, 2003, "邮箱验证码已过期，请重新获取！");
                 goto _end;
             }
-            // The attempt limit applies only to unused rows. Once a row is used, wrong entries are
-            // neither counted nor limited.
             if (!emailModel.Status && emailModel.CheckTimes > 5)
             {
                 result.Set(false, 2004, "邮箱验证码已超过验证次数！");

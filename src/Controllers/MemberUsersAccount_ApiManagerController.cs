@@ -52,6 +52,8 @@ namespace Lanravia.Controllers
         public ResultModel MemberUsersAccountList(long webId, [System.Web.Http.FromBody] GetMemberUsersAccountModel model
         )
         {
+            if (model == null)
+                model = new GetMemberUsersAccountModel();
 
             ResultModel resultModel = new ResultModel("MemberUsersAccountList");
 

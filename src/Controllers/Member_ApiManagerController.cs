@@ -26,6 +26,8 @@ namespace Lanravia.Controllers
         [ApiAdminValidate("MemberUserGroupList")]
         public ResultModel MemberUserGroupList(long webId, [FromBody] GetMemberUserGroupListModel model)
         {
+            if (model == null)
+                model = new GetMemberUserGroupListModel();
             // Every list endpoint follows the same shape: clamp the paging values, build a filter,
             // fetch one page with its total, and return it wrapped for the grid.
             var submit = new ResultModel("MemberUserGroupList");
@@ -213,6 +215,8 @@ namespace Lanravia.Controllers
         [ApiAdminValidate("MemberUserLogList")]
         public ResultModel MemberUserLogList(long webId, [FromBody] GetMemberUserLogListModel model)
         {
+            if (model == null)
+                model = new GetMemberUserLogListModel();
             ResultModel submit = new ResultModel("MemberUserLogList");
 
             AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
@@ -327,6 +331,8 @@ namespace Lanravia.Controllers
         [ApiAdminValidate("MemberUsersList")]
         public ResultModel MemberUsersList(long webId, [FromBody] GetMemberUsersListModel model)
         {
+            if (model == null)
+                model = new GetMemberUsersListModel();
             ResultModel submit = new ResultModel("MemberUsersList");
 
             var user = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
@@ -550,6 +556,8 @@ namespace Lanravia.Controllers
         [ApiAdminValidate("UserFilesList")]
         public ResultModel UserFilesList(long webId, [FromBody] GetUserFilesListModel model)
         {
+            if (model == null)
+                model = new GetUserFilesListModel();
             ResultModel submit = new ResultModel("UserFilesList");
 
             AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
@@ -659,6 +667,8 @@ namespace Lanravia.Controllers
         [ApiAdminValidate("UserLoginDeviceList")]
         public ResultModel UserLoginDeviceList(long webId, [FromBody] GetUserLoginDeviceListModel model)
         {
+            if (model == null)
+                model = new GetUserLoginDeviceListModel();
             ResultModel submit = new ResultModel("UserLoginDeviceList");
 
             AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
@@ -757,6 +767,8 @@ namespace Lanravia.Controllers
         [ApiAdminValidate("UserNoticeList")]
         public ResultModel UserNoticeList(long webId, [FromBody] GetUserNoticeListModel model)
         {
+            if (model == null)
+                model = new GetUserNoticeListModel();
             ResultModel submit = new ResultModel("UserNoticeList");
 
             AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();

@@ -39,7 +39,6 @@ namespace Lanravia.Models
         /// <param name="filterContext"></param>
         public override void OnActionExecuting(HttpActionContext filterContext)
         {
-            base.OnActionExecuting(filterContext);
 
             MyDictionary<string, dynamic> Dictionary = new MyDictionary<string, dynamic>();
             if (filterContext.Request.Method == HttpMethod.Post || filterContext.Request.Method == HttpMethod.Put)

@@ -25,7 +25,6 @@ namespace Lanravia.Models
         /// <param name="filterContext"></param>
         public override void OnActionExecuting(System.Web.Mvc.ActionExecutingContext filterContext)
         {
-            base.OnActionExecuting(filterContext);
             //验证客户端是否允许请求
             if (ApiMemberUserValidateAttribute.CheckFireWall(filterContext.HttpContext?.Session.SessionID) == false)
             {

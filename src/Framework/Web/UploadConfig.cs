@@ -11,19 +11,9 @@ namespace Lanravia
         public int UserImageSizeLimit { get; set; }
 
         /// <summary>
-        /// 用户文件每月上传数量限制开关（大于 0 开启）
-        /// </summary>
-        public int UserFileMonthLimit { get; set; }
-
-        /// <summary>
         /// 用户评价图片每月上传数量
         /// </summary>
         public int UserEvaluateImageMonthLimit { get; set; }
-
-        /// <summary>
-        /// 用户文件每天上传数量限制开关（大于 0 开启）
-        /// </summary>
-        public int UserFileDayLimit { get; set; }
 
         /// <summary>
         /// 用户评价图片每天上传数量

@@ -13,9 +13,7 @@ namespace Lanravia
             return CacheHelper.GetOrSet("UploadConfig_Cache_", () => new UploadConfig()
             {
                 UserImageSizeLimit = AppSettingsHelper.GetInt("Upload.UserImageSizeLimit", 2048),
-                UserFileMonthLimit = AppSettingsHelper.GetInt("Upload.UserFileMonthLimit", 300),
                 UserEvaluateImageMonthLimit = AppSettingsHelper.GetInt("Upload.UserEvaluateImageMonthLimit", 300),
-                UserFileDayLimit = AppSettingsHelper.GetInt("Upload.UserFileDayLimit", 30),
                 UserEvaluateImageDayLimit = AppSettingsHelper.GetInt("Upload.UserEvaluateImageDayLimit", 30)
             });
         }
