@@ -219,6 +219,7 @@ namespace Lanravia.Member.Tests
             Assert.Equal("", ((UserMobileValidate)res.content).VerifyCode);
             res = UserMobileValidateManager.CheckRegisteCode("86", "13912340001", SmsCode("13912340001"));
             Assert.True(res.success, res.showMessage);
+            Assert.Equal(2003, UserMobileValidateManager.CheckCode("86", "13912340001", SmsCode("13912340001")).code);
         }
 
         /// <summary>

@@ -370,7 +370,7 @@ namespace Lanravia.BLL
                 //获取验证码
                 if (model == null)
                     result.Set(false, 2002, "请先获取短信验证码！");
-                else if (model.ExpiredTime < TimeHelper.Now)
+                else if (model.Status || model.ExpiredTime < TimeHelper.Now)
                     result.Set(false, 2003, "短信验证码已过期，请重新获取！");
                 else if (!model.Status && model.CheckTimes > 5)
                     result.Set(false, 2004, "短信验证码已超过验证次数！");
