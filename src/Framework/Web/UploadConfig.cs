@@ -11,12 +11,12 @@ namespace Lanravia
         public int UserImageSizeLimit { get; set; }
 
         /// <summary>
-        /// 用户评价图片每月上传数量
+        /// 用户评价图片每月上传数量（0 为不限）
         /// </summary>
         public int UserEvaluateImageMonthLimit { get; set; }
 
         /// <summary>
-        /// 用户评价图片每天上传数量
+        /// 用户评价图片每天上传数量（0 为不限）
         /// </summary>
         public int UserEvaluateImageDayLimit { get; set; }
     }
