@@ -26,7 +26,7 @@ namespace Lanravia
         /// <summary>
         /// 设备类型
         /// </summary>
-        public deviceType DeviceType { get; set; } = deviceType.web;
+        public deviceType DeviceType { get; set; } = deviceType.Web;
         /// <summary>
         /// 设备的device_token
         /// </summary>

@@ -67,100 +67,100 @@ namespace Lanravia
                      // Every item follows one pattern: a drop-down filled from
                      // GetUserConfigChannelList, if that delegate is set, and a range check from 0
                      // to int.MaxValue. A field added to UserConfig needs an item here as well.
-                     op.Creat<UserConfig>("注册页面地址", m => m.RegisterUrl, DoNetControl.DropDownList)
+                     op.Creat<UserConfig>("注册页面地址", m => m.RegisterUrl, DoNetControl.单选下拉菜单_枚举)
                      .SetDefaultValue("")
     .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                      .SetOnShow("请选择注册页面地址", "请选择注册页面地址", "")
-                      .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择注册页面地址"));
+                      .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择注册页面地址"));
                  })
                    .AddFormValidatorItem(op =>
                    {
-                       op.Creat<UserConfig>("登录页面地址", m => m.LoginUrl, DoNetControl.DropDownList)
+                       op.Creat<UserConfig>("登录页面地址", m => m.LoginUrl, DoNetControl.单选下拉菜单_枚举)
                        .SetDefaultValue("")
     .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                      .SetOnShow("请选择登录页面地址", "请选择登录页面地址", "")
-                      .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择登录页面地址"));
+                      .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择登录页面地址"));
                    })
                      .AddFormValidatorItem(op =>
                      {
-                         op.Creat<UserConfig>("退出登录页面地址", m => m.LoginOutUrl, DoNetControl.DropDownList)
+                         op.Creat<UserConfig>("退出登录页面地址", m => m.LoginOutUrl, DoNetControl.单选下拉菜单_枚举)
                          .SetDefaultValue("")
     .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                      .SetOnShow("请选择退出登录页面地址", "请选择退出登录页面地址", "")
-                      .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择退出登录页面地址"));
+                      .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择退出登录页面地址"));
                      })
                       .AddFormValidatorItem(op =>
                       {
-                          op.Creat<UserConfig>("找回密码页面地址", m => m.ForgetUrl, DoNetControl.DropDownList)
+                          op.Creat<UserConfig>("找回密码页面地址", m => m.ForgetUrl, DoNetControl.单选下拉菜单_枚举)
                           .SetDefaultValue("")
     .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                      .SetOnShow("请选择找回密码页面地址", "请选择找回密码页面地址", "")
-                      .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择找回密码页面地址"));
+                      .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择找回密码页面地址"));
                       })
                        .AddFormValidatorItem(op =>
                        {
-                           op.Creat<UserConfig>("用户中心页面地址", m => m.AccountUrl, DoNetControl.DropDownList)
+                           op.Creat<UserConfig>("用户中心页面地址", m => m.AccountUrl, DoNetControl.单选下拉菜单_枚举)
                            .SetDefaultValue("")
     .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                      .SetOnShow("请选择用户中心页面地址", "请选择用户中心页面地址", "")
-                      .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择用户中心页面地址"));
+                      .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择用户中心页面地址"));
                        })
                       .AddFormValidatorItem(op =>
                         {
-                            op.Creat<UserConfig>("修改密码页面地址", m => m.EditPasswordUrl, DoNetControl.DropDownList)
+                            op.Creat<UserConfig>("修改密码页面地址", m => m.EditPasswordUrl, DoNetControl.单选下拉菜单_枚举)
                             .SetDefaultValue("")
     .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                      .SetOnShow("请选择修改密码页面地址", "请选择修改密码页面地址", "")
-                      .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择修改密码页面地址"));
+                      .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择修改密码页面地址"));
                         })
                       .AddFormValidatorItem(op =>
                         {
-                            op.Creat<UserConfig>("修改邮箱页面地址", m => m.EditEmailUrl, DoNetControl.DropDownList)
+                            op.Creat<UserConfig>("修改邮箱页面地址", m => m.EditEmailUrl, DoNetControl.单选下拉菜单_枚举)
                             .SetDefaultValue("")
     .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                      .SetOnShow("请选择修改邮箱页面地址", "请选择修改邮箱页面地址", "")
-                      .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择修改邮箱页面地址"));
+                      .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择修改邮箱页面地址"));
                         })
                        .AddFormValidatorItem(op =>
                        {
-                           op.Creat<UserConfig>("购物车页面地址", m => m.ShopcartUrl, DoNetControl.DropDownList)
+                           op.Creat<UserConfig>("购物车页面地址", m => m.ShopcartUrl, DoNetControl.单选下拉菜单_枚举)
                             .SetDefaultValue("")
                             .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                             .SetOnShow("请选择购物车页面地址", "请选择购物车页面地址", "")
-                             .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择购物车页面地址"));
+                             .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择购物车页面地址"));
                        })
                         .AddFormValidatorItem(op =>
                         {
-                            op.Creat<UserConfig>("结账页面地址", m => m.CheckOutUrl, DoNetControl.DropDownList)
+                            op.Creat<UserConfig>("结账页面地址", m => m.CheckOutUrl, DoNetControl.单选下拉菜单_枚举)
                              .SetDefaultValue("")
                              .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                              .SetOnShow("请选择结账页面地址", "请选择结账页面地址", "")
-                              .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择结账页面地址"));
+                              .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择结账页面地址"));
                         })
                          .AddFormValidatorItem(op =>
                          {
-                             op.Creat<UserConfig>("支付中心页面地址", m => m.PaymentUrl, DoNetControl.DropDownList)
+                             op.Creat<UserConfig>("支付中心页面地址", m => m.PaymentUrl, DoNetControl.单选下拉菜单_枚举)
                               .SetDefaultValue("")
                               .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                               .SetOnShow("请选择支付中心页面地址", "请选择支付中心页面地址", "")
-                               .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择支付中心页面地址"));
+                               .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择支付中心页面地址"));
                          })
                           .AddFormValidatorItem(op =>
                           {
                               // Unlike the other items, these prompt texts have no "请选择" prefix.
-                              op.Creat<UserConfig>("订单列表页面地址", m => m.OrdersUrl, DoNetControl.DropDownList)
+                              op.Creat<UserConfig>("订单列表页面地址", m => m.OrdersUrl, DoNetControl.单选下拉菜单_枚举)
                                .SetDefaultValue("")
                                .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                                .SetOnShow("订单列表页面地址", "订单列表页面地址", "")
-                                .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "订单列表页面地址"));
+                                .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "订单列表页面地址"));
                           })
                            .AddFormValidatorItem(op =>
                            {
-                               op.Creat<UserConfig>("订单详情页面地址", m => m.OrderDetailUrl, DoNetControl.DropDownList)
+                               op.Creat<UserConfig>("订单详情页面地址", m => m.OrderDetailUrl, DoNetControl.单选下拉菜单_枚举)
                                    .SetDefaultValue("")
                                    .SetParam(UserConfigHelper.GetUserConfigChannelList?.Invoke())
                                    .SetOnShow("请选择订单详情页面地址", "请选择订单详情页面地址", "")
-                                    .SetInputValidator(new InputValidator(FormValidType.range, "0", int.MaxValue + "", "请选择订单详情页面地址"));
+                                    .SetInputValidator(new InputValidator(FormValidType.数字, "0", int.MaxValue + "", "请选择订单详情页面地址"));
                            })
                 ;
         }

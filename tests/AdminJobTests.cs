@@ -207,12 +207,12 @@ namespace Lanravia.Member.Tests
         [Fact]
         public void Job17_LoginDevices()
         {
-            long a = UserLoginDeviceServices.Insert(new UserLoginDevice { UserID = 1, AccessToken = "A", DeviceType = deviceType.web }, false);
+            long a = UserLoginDeviceServices.Insert(new UserLoginDevice { UserID = 1, AccessToken = "A", DeviceType = deviceType.Web }, false);
             long b = UserLoginDeviceServices.Insert(new UserLoginDevice { UserID = 2, AccessToken = "B", DeviceType = deviceType.Android }, false);
 
             var model = new Member_ApiManagerController.GetUserLoginDeviceListModel { UserID = 2 };
             Assert.Equal(b.ToString(), Ids(Member("UserLoginDeviceList", c => c.UserLoginDeviceList(1, model), Form())));
-            model = new Member_ApiManagerController.GetUserLoginDeviceListModel { DeviceType = deviceType.web };
+            model = new Member_ApiManagerController.GetUserLoginDeviceListModel { DeviceType = deviceType.Web };
             Assert.Equal(a.ToString(), Ids(Member("UserLoginDeviceList", c => c.UserLoginDeviceList(1, model), Form())));
 
             var r = Member("UserLoginDeviceDelete", c => c.UserLoginDeviceDelete(1), Form("id", b.ToString()));

@@ -43,23 +43,23 @@ namespace Lanravia.BLL
                 {
                     // The Edit button passes the row ID through the {id} placeholder, giving a URL
                     // such as MemberUserGroupEdit?id=5.
-                    fg.AddGridColumnButton(new GridColumnButton("Member_Manager", Enum.GridColumnButtonType.Edit, "修改", "Edit_ID", Creat<Models.MemberUserGroup>(m => m.ID), "edit", (Command + "Edit?id={id}"), "", false, "center", 60, false, false));
+                    fg.AddGridColumnButton(new GridColumnButton("Member_Manager", Enum.GridColumnButtonType.打开_Tab选项卡, "修改", "Edit_ID", Creat<Models.MemberUserGroup>(m => m.ID), "edit", (Command + "Edit?id={id}"), "", false, "center", 60, false, false));
                 }
                 //添加
                 if (AdminHelper.CheckMenus(p.UserModel, (Command + "Add")).success)
                 {
-                    fg.AddGridButton(new GridButton("Member_Manager", Enum.GridButtonType.Add, "Add", "添加", (Command + "Add"), "add", " "));
+                    fg.AddGridButton(new GridButton("Member_Manager", Enum.GridButtonType.打开_Tab选项卡, "Add", "添加", (Command + "Add"), "add", " "));
                 }
                 //删除
                 if (AdminHelper.CheckMenus(p.UserModel, (Command + "Delete")).success)
                 {
-                    fg.AddGridButton(new GridButton("Member_ApiManager", Enum.GridButtonType.Delete, "Delete", "删除", (Command + "Delete"), "delete", " "));
+                    fg.AddGridButton(new GridButton("Member_ApiManager", Enum.GridButtonType.接口请求, "Delete", "删除", (Command + "Delete"), "delete", " "));
                 }
             }
 
             // The search box filters on Title only and caps input at 50, matching the length rule
             // in GetFormValidator.
-            fg.AddGridSearch(new GridSearch(Enum.DoNetControl.TextBox, false, "Title", "名称", "", 50, "", ""));
+            fg.AddGridSearch(new GridSearch(Enum.DoNetControl.文本框, false, "Title", "名称", "", 50, "", ""));
             return fg;
         }
 
@@ -75,19 +75,19 @@ namespace Lanravia.BLL
             fv.SetGroup(groupName)
                 .AddFormValidatorItem(delegate (FormValidatorItem op)
                 {
-                    op.Creat("名称", "Title", Enum.DoNetControl.TextBox)
+                    op.Creat("名称", "Title", Enum.DoNetControl.文本框)
                     .SetDefaultValue("")
                     .SetOnShow("请输入名称", "请输入名称", "请输入名称")
-                    .SetInputValidator(new InputValidator(Enum.FormValidType.Length, "1", "50", "名称请输入50字符以内"));
+                    .SetInputValidator(new InputValidator(Enum.FormValidType.字符串, "1", "50", "名称请输入50字符以内"));
                 })
                 .AddFormValidatorItem(delegate (FormValidatorItem op)
                 {
                     // Level is checked as a Double in [0, 99999999] even though the model field is
                     // compared as an int in GetModelbyLevel.
-                    op.Creat("级别", "Level", Enum.DoNetControl.TextBox)
+                    op.Creat("级别", "Level", Enum.DoNetControl.文本框)
                     .SetDefaultValue("")
                     .SetOnShow("请输入级别", "请输入级别", "请输入级别")
-                    .SetInputValidator(new InputValidator(Enum.FormValidType.Double, "0", "99999999", "级别请输入[0,99999999]之间的数字"));
+                    .SetInputValidator(new InputValidator(Enum.FormValidType.数字, "0", "99999999", "级别请输入[0,99999999]之间的数字"));
                 });
             return fv;
         }

@@ -50,18 +50,18 @@ namespace Lanravia.BLL
             if (p != null && p.UserModel != null)
             {
                 //删除
-                if (AdminHelper.CheckMenus(p.UserModel, (Command + "Delete")).success) { fg.AddGridButton(new GridButton("Member_ApiManager", Enum.GridButtonType.Delete, "Delete", "删除", (Command + "Delete"), "delete", " ")); }
+                if (AdminHelper.CheckMenus(p.UserModel, (Command + "Delete")).success) { fg.AddGridButton(new GridButton("Member_ApiManager", Enum.GridButtonType.接口请求, "Delete", "删除", (Command + "Delete"), "delete", " ")); }
             }
 
             // The drop-down uses the log type name as both value and label, so the search posts
             // the name and not the numeric enum value.
-            fg.AddGridSearch(new GridSearch(Enum.DoNetControl.DropDownList, false, "MemberUsersLogType", "操作类型", "", 0, (Dictionary<string, string>)GetMemberUserLogTypeDictionary(), ""))
-                .AddGridSearch(new GridSearch(Enum.DoNetControl.TextBox, true, "UserID", "用户ID", "", 100, "", ""))
-                .AddGridSearch(new GridSearch(Enum.DoNetControl.TextBox, true, "Mobile", "手机号码", "", 100, "", ""))
-                .AddGridSearch(new GridSearch(Enum.DoNetControl.TextBox, true, "Email", "邮箱地址", "", 100, "", ""))
-                .AddGridSearch(new GridSearch(Enum.DoNetControl.TextBox, true, "UserName", "用户名", "", 100, "", ""))
-                .AddGridSearch(new GridSearch(Enum.DoNetControl.DateYearPicker, true, "MinTime", "开始时间", "", 120, "", ""))
-                .AddGridSearch(new GridSearch(Enum.DoNetControl.DateYearPicker, true, "MaxTime", "结束时间", "", 120, "", ""));
+            fg.AddGridSearch(new GridSearch(Enum.DoNetControl.单选下拉菜单_枚举, false, "MemberUsersLogType", "操作类型", "", 0, (Dictionary<string, string>)GetMemberUserLogTypeDictionary(), ""))
+                .AddGridSearch(new GridSearch(Enum.DoNetControl.文本框, true, "UserID", "用户ID", "", 100, "", ""))
+                .AddGridSearch(new GridSearch(Enum.DoNetControl.文本框, true, "Mobile", "手机号码", "", 100, "", ""))
+                .AddGridSearch(new GridSearch(Enum.DoNetControl.文本框, true, "Email", "邮箱地址", "", 100, "", ""))
+                .AddGridSearch(new GridSearch(Enum.DoNetControl.文本框, true, "UserName", "用户名", "", 100, "", ""))
+                .AddGridSearch(new GridSearch(Enum.DoNetControl.Date, true, "MinTime", "开始时间", "", 120, "", ""))
+                .AddGridSearch(new GridSearch(Enum.DoNetControl.Date, true, "MaxTime", "结束时间", "", 120, "", ""));
 
             return fg;
         }

@@ -478,7 +478,7 @@ namespace Lanravia.BLL
                             }
                             if (li.ValidList != RegexEnum.无验证)
                             {
-                                op.SetRegexValidator(new RegexValidator(new RegexEnum[] { li.ValidList }, li.ValidError, RegexValidatorCompareType.IsMatch, RegexValidatorParam.IsMatch));
+                                op.SetRegexValidator(new RegexValidator(new RegexEnum[] { li.ValidList }, li.ValidError, RegexValidatorCompareType.Mutual, RegexValidatorParam.Client | RegexValidatorParam.Server));
                             }
                             // Needs both the key and the message; with either one empty, no
                             // compare rule is added.

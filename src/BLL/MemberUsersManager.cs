@@ -49,24 +49,24 @@ namespace Lanravia.BLL
             {
                 if (AdminHelper.CheckMenus(admin.UserModel, Command + "Edit").success)
                 {
-                    flexiGrid.AddGridColumnButton(new GridColumnButton("Member_Manager", GridColumnButtonType.Edit, "修改", "Edit_ID", GridServiceFun.Creat<Lanravia.Models.MemberUsers>(m=>m.ID), "edit", Command + "Edit?id={id}", "", false, "center", 60));
+                    flexiGrid.AddGridColumnButton(new GridColumnButton("Member_Manager", GridColumnButtonType.打开_Tab选项卡, "修改", "Edit_ID", GridServiceFun.Creat<Lanravia.Models.MemberUsers>(m=>m.ID), "edit", Command + "Edit?id={id}", "", false, "center", 60));
                 }
                 if (AdminHelper.CheckMenus(admin.UserModel, Command + "Add").success)
                 {
-                    flexiGrid.AddGridButton(new GridButton("Member_Manager", GridButtonType.Second, "Add"
+                    flexiGrid.AddGridButton(new GridButton("Member_Manager", GridButtonType.打开_Tab选项卡, "Add"
                         , "添加", Command + "Add", "add", " "));
                 }
                 if (AdminHelper.CheckMenus(admin.UserModel, Command + "Delete").success)
                 {
-                    flexiGrid.AddGridButton(new GridButton("Member_ApiManager", GridButtonType.DeleteList, "Delete"
+                    flexiGrid.AddGridButton(new GridButton("Member_ApiManager", GridButtonType.接口请求, "Delete"
                         , "删除", Command + "Delete", "delete", " "));
                 }
             }
 
-            flexiGrid.AddGridSearch(new GridSearch(DoNetControl.TextInput, false, "Mobile", "手机号码"))
-                .AddGridSearch(new GridSearch(DoNetControl.TextInput, true, "Email", "邮箱地址",""))
-                .AddGridSearch(new GridSearch(DoNetControl.TextInput, true, "UserName", "用户名"))
-                .AddGridSearch(new GridSearch(DoNetControl.DropDownList, true, "Status", "请选择状态", "", 100, GetStatusShow()));
+            flexiGrid.AddGridSearch(new GridSearch(DoNetControl.文本框, false, "Mobile", "手机号码"))
+                .AddGridSearch(new GridSearch(DoNetControl.文本框, true, "Email", "邮箱地址",""))
+                .AddGridSearch(new GridSearch(DoNetControl.文本框, true, "UserName", "用户名"))
+                .AddGridSearch(new GridSearch(DoNetControl.单选下拉菜单_枚举, true, "Status", "请选择状态", "", 100, GetStatusShow()));
             return flexiGrid;
         }
 
@@ -79,28 +79,28 @@ namespace Lanravia.BLL
             FormValidator formValidator = UIContextBase.SimpleFormValidator("基本信息", "PermissionsAdminGetFormValidator");
             formValidator.SetGroup(groupName);
             formValidator.AddFormValidatorItem(op =>
-                op.Creat<Lanravia.Models.MemberUsers>("国家区码", m => m.CountryCode, DoNetControl.TextInput).SetDefaultValue("")
+                op.Creat<Lanravia.Models.MemberUsers>("国家区码", m => m.CountryCode, DoNetControl.文本框).SetDefaultValue("")
                     .SetOnShow("请输入国家区码", "请输入国家区码").SetInputValidator(new InputValidator(FormValidType.Must, "0", "10", "国家区码请输入10字符以内")));
             formValidator.AddFormValidatorItem(op =>
-                op.Creat<Lanravia.Models.MemberUsers>("手机号码", m => m.Mobile, DoNetControl.TextInput).SetDefaultValue("")
+                op.Creat<Lanravia.Models.MemberUsers>("手机号码", m => m.Mobile, DoNetControl.文本框).SetDefaultValue("")
                     .SetOnShow("请输入手机号码", "请输入手机号码").SetInputValidator(new InputValidator(FormValidType.Must, "0", "20", "手机号码请输入20字符")));
             formValidator.AddFormValidatorItem(op =>
-                op.Creat<Lanravia.Models.MemberUsers>("邮箱", m => m.Email, DoNetControl.TextInput).SetDefaultValue("")
+                op.Creat<Lanravia.Models.MemberUsers>("邮箱", m => m.Email, DoNetControl.文本框).SetDefaultValue("")
                 .SetOnShow("请输入邮箱地址", "请输入邮箱地址").SetInputValidator(new InputValidator(FormValidType.Must, "0", "100", "邮箱地址请输入1-100字符"))
-                .SetRegexValidator(new RegexValidator(RegexEnum.Email, "请输入正确的邮箱地址", RegexValidatorCompareType.Mutual, RegexValidatorParam.Client | RegexValidatorParam.Server)));
+                .SetRegexValidator(new RegexValidator(RegexEnum.邮箱地址, "请输入正确的邮箱地址", RegexValidatorCompareType.Mutual, RegexValidatorParam.Client | RegexValidatorParam.Server)));
             formValidator.AddFormValidatorItem(op =>
-                op.Creat<Lanravia.Models.MemberUsers>("用户名", m => m.UserName, DoNetControl.TextInput).SetDefaultValue("")
+                op.Creat<Lanravia.Models.MemberUsers>("用户名", m => m.UserName, DoNetControl.文本框).SetDefaultValue("")
                 .SetOnShow("请输入用户名", "请输入用户名").SetInputValidator(new InputValidator(FormValidType.Must, "0", "18", "用户名请输入1-18字符"))
                 .SetRegexValidator(new RegexValidator(RegexEnum.LoginName, "用户名请输入英文字母、数字及下划线组成的且以英文字符或下划线开头的3-18位字符", RegexValidatorCompareType.Mutual, RegexValidatorParam.Client | RegexValidatorParam.Server)));
             formValidator.AddFormValidatorItem(op =>
-                op.Creat<Lanravia.Models.MemberUsers>("昵称", m => m.NickName, DoNetControl.TextInput).SetDefaultValue("")
+                op.Creat<Lanravia.Models.MemberUsers>("昵称", m => m.NickName, DoNetControl.文本框).SetDefaultValue("")
                 .SetOnShow("请输入昵称", "请输入昵称").SetInputValidator(new InputValidator(FormValidType.Must, "0", "15", "昵称请输入1-15字符"))
                 .SetRegexValidator(new RegexValidator(RegexEnum.UserName, "昵称请输入中英文字符组成的3-15位字符", RegexValidatorCompareType.Mutual, RegexValidatorParam.Client | RegexValidatorParam.Server)));
             formValidator.AddFormValidatorItem(op =>
-                op.Creat<Lanravia.Models.MemberUsers>("名", m => m.FirstName, DoNetControl.TextInput).SetDefaultValue("")
+                op.Creat<Lanravia.Models.MemberUsers>("名", m => m.FirstName, DoNetControl.文本框).SetDefaultValue("")
                 .SetOnShow("请输入名", "请输入名").SetInputValidator(new InputValidator(FormValidType.Must, "0", "20", "名请输入20字符以内")));
             formValidator.AddFormValidatorItem(op =>
-                op.Creat<Lanravia.Models.MemberUsers>("姓", m => m.LastName, DoNetControl.TextInput).SetDefaultValue("")
+                op.Creat<Lanravia.Models.MemberUsers>("姓", m => m.LastName, DoNetControl.文本框).SetDefaultValue("")
                 .SetOnShow("请输入姓", "请输入姓").SetInputValidator(new InputValidator(FormValidType.Must, "0", "20", "姓请输入20字符以内")));
             if (isInsert)
             {
@@ -111,7 +111,7 @@ namespace Lanravia.BLL
                 formValidator.AddFormValidatorItem(op =>
                     op.Creat<Lanravia.Models.MemberUsers>("重复密码", m => m.EqPass, DoNetControl.PasswordInput).SetDefaultValue("")
                     .SetOnShow("请再次输入密码", "请再次输入密码", "请再次输入密码").SetInputValidator(new InputValidator(FormValidType.Must, "6", "18", "重复密码请输入0-18字符"))
-                    .SetCompareValidator(new CompareValidator("userPass", "两次输入的密码不一致", Operateor.Equal, DataType.String)));
+                    .SetCompareValidator(new CompareValidator("userPass", "两次输入的密码不一致", Operateor.相等, DataType.字符串)));
             }
             else
             {
@@ -122,7 +122,7 @@ namespace Lanravia.BLL
                 formValidator.AddFormValidatorItem(op =>
                     op.Creat<Lanravia.Models.MemberUsers>("重复密码", m => m.EqPass, DoNetControl.PasswordInput).SetDefaultValue("")
                     .SetOnShow("请再次输入新密码", "请再次输入新密码").SetInputValidator(new InputValidator(FormValidType.Must, "0", "18", "重复密码请输入0-18字符"))
-                    .SetCompareValidator(new CompareValidator("userPass", "两次输入的密码不一致", Operateor.Equal, DataType.String)));
+                    .SetCompareValidator(new CompareValidator("userPass", "两次输入的密码不一致", Operateor.相等, DataType.字符串)));
             }
             formValidator.AddFormValidatorItem(op =>
                 op.Creat<Lanravia.Models.MemberUsers>("头像", m => m.Avatar, DoNetControl.ImageUpLoder).SetDefaultValue("")
@@ -131,10 +131,10 @@ namespace Lanravia.BLL
                 op.Creat<Lanravia.Models.MemberUsers>("性别", m => m.Sex, DoNetControl.RadioButtonList).SetDefaultValue("")
                 .SetParam(MemberUsersManager.GetSexShow()).SetOnShow("请选择性别", "请选择性别", "请选择性别").SetInputValidator(new InputValidator(FormValidType.Must, "1", int.MaxValue.ToString(), "请选择性别")));
             formValidator.AddFormValidatorItem(op =>
-                  op.Creat<Lanravia.Models.MemberUsers>("会员等级", m => m.MemberUserGroupId, DoNetControl.DropDownList).SetDefaultValue("")
+                  op.Creat<Lanravia.Models.MemberUsers>("会员等级", m => m.MemberUserGroupId, DoNetControl.单选下拉菜单_枚举).SetDefaultValue("")
                   .SetParam(MemberUserGroupManager.GetChosenList()).SetOnShow("帐号会员等级", "请选择帐号会员等级", "请选择帐号会员等级").SetInputValidator(new InputValidator(FormValidType.Must, "1", int.MaxValue.ToString(), "请选择帐号会员等级")));
             formValidator.AddFormValidatorItem(op =>
-                op.Creat<Lanravia.Models.MemberUsers>("状态", m => m.Status, DoNetControl.DropDownList).SetDefaultValue("")
+                op.Creat<Lanravia.Models.MemberUsers>("状态", m => m.Status, DoNetControl.单选下拉菜单_枚举).SetDefaultValue("")
                 .SetParam(MemberUsersManager.GetStatusShow()).SetOnShow("帐号状态", "请选择帐号状态", "请选择帐号状态").SetInputValidator(new InputValidator(FormValidType.Must, "1", int.MaxValue.ToString(), "请选择帐号状态")));
             return formValidator;
         }

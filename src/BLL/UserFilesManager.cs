@@ -53,13 +53,13 @@ namespace Lanravia.BLL
             var userData = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
             if (userData != null && userData.UserModel != null && AdminHelper.CheckMenus(userData.UserModel, Command + "Delete").success)
             {
-                grid.AddGridButton(new GridButton("Member_ApiManager", GridButtonType.Api, "Delete", "删除", Command + "Delete", "delete", " "));
+                grid.AddGridButton(new GridButton("Member_ApiManager", GridButtonType.接口请求, "Delete", "删除", Command + "Delete", "delete", " "));
             }
 
-            grid.AddGridSearch(new GridSearch(DoNetControl.SelectList, false, "UserFilesType", "操作类型", "", 0, GetUserFilesTypeDictionary()))
-                .AddGridSearch(new GridSearch(DoNetControl.Txt, true, "UserID", "用户ID", "", 100))
-                .AddGridSearch(new GridSearch(DoNetControl.Txt, true, "UserName", "姓名", "", 100))
-                .AddGridSearch(new GridSearch(DoNetControl.SelectList, false, "IsCache", "文件类型", "", 0, GetIsCacheDictionary()))
+            grid.AddGridSearch(new GridSearch(DoNetControl.单选下拉菜单_枚举, false, "UserFilesType", "操作类型", "", 0, GetUserFilesTypeDictionary()))
+                .AddGridSearch(new GridSearch(DoNetControl.文本框, true, "UserID", "用户ID", "", 100))
+                .AddGridSearch(new GridSearch(DoNetControl.文本框, true, "UserName", "姓名", "", 100))
+                .AddGridSearch(new GridSearch(DoNetControl.单选下拉菜单_枚举, false, "IsCache", "文件类型", "", 0, GetIsCacheDictionary()))
                 .AddGridSearch(new GridSearch(DoNetControl.Date, true, "MinTime", "开始时间", "", 120))
                 .AddGridSearch(new GridSearch(DoNetControl.Date, true, "MaxTime", "结束时间", "", 120));
 

@@ -101,19 +101,19 @@ namespace Lanravia.BLL
             if (myPri != null && myPri.UserModel != null && AdminHelper.CheckMenus(myPri.UserModel, Command + "Delete").success)
             {
                 myGrid.AddGridButton(
-                    new GridButton("Member_ApiManager", Lanravia.Enum.GridButtonType.Code, "Delete", "删除", Command + "Delete", "delete", " ")
+                    new GridButton("Member_ApiManager", Lanravia.Enum.GridButtonType.接口请求, "Delete", "删除", Command + "Delete", "delete", " ")
                 );
             }
 
             //搜索
             myGrid.AddGridSearch(
-                new GridSearch(Lanravia.Enum.DoNetControl.MyDropDownList, false, "DeviceType", "请选择设备类型", "", 0, GetDeviceType(), "")
+                new GridSearch(Lanravia.Enum.DoNetControl.单选下拉菜单_枚举, false, "DeviceType", "请选择设备类型", "", 0, GetDeviceType(), "")
             ).AddGridSearch(
-                new GridSearch(Lanravia.Enum.DoNetControl.NumberTextBox, true, "UserID", "用户ID", "", 20, "", "")
+                new GridSearch(Lanravia.Enum.DoNetControl.文本框, true, "UserID", "用户ID", "", 20, "", "")
             ).AddGridSearch(
-                new GridSearch(Lanravia.Enum.DoNetControl.Data, true, "MinTime", "开始时间", "", 120, "", "")
+                new GridSearch(Lanravia.Enum.DoNetControl.Date, true, "MinTime", "开始时间", "", 120, "", "")
             ).AddGridSearch(
-                new GridSearch(Lanravia.Enum.DoNetControl.Data, true, "MaxTime", "结束时间", "", 120, "", "")
+                new GridSearch(Lanravia.Enum.DoNetControl.Date, true, "MaxTime", "结束时间", "", 120, "", "")
             );
 
 

@@ -73,22 +73,22 @@ namespace Lanravia.BLL
             {
                 if (AdminHelper.CheckMenus(principal.UserModel, Command + "Add").success)
                 {
-                    flexi.AddGridButton(new GridButton("Member_Manager", GridButtonType.Add, "Add", "添加", Command + "Add", "add", " "));
+                    flexi.AddGridButton(new GridButton("Member_Manager", GridButtonType.打开_Tab选项卡, "Add", "添加", Command + "Add", "add", " "));
                 }
                 if (AdminHelper.CheckMenus(principal.UserModel, Command + "Delete").success)
                 {
-                    flexi.AddGridButton(new GridButton("Member_ApiManager", GridButtonType.Delete, "Delete", "删除", Command + "Delete", "delete", " "));
+                    flexi.AddGridButton(new GridButton("Member_ApiManager", GridButtonType.接口请求, "Delete", "删除", Command + "Delete", "delete", " "));
                 }
             }
             // The IsRead filter values come from GetIsReadDictionary, whose keys are
             // bool.ToString() output, so a filter parser must read them back with bool.Parse
             // rather than 0/1.
-            flexi.AddGridSearch(new GridSearch(DoNetControl.select, false, "IsRead", "状态", "", 0, GetIsReadDictionary(), ""))
-                .AddGridSearch(new GridSearch(DoNetControl.text, true, "UserID", "用户ID", "", 100, "", ""))
-                .AddGridSearch(new GridSearch(DoNetControl.text, true, "NoticeName", "来源", "", 100, "", ""))
-                .AddGridSearch(new GridSearch(DoNetControl.text, true, "Title", "标题", "", 100, "", ""))
-                .AddGridSearch(new GridSearch(DoNetControl.date, true, "MinTime", "开始时间", "", 120, "", ""))
-                .AddGridSearch(new GridSearch(DoNetControl.date, true, "MaxTime", "结束时间", "", 120, "", ""));
+            flexi.AddGridSearch(new GridSearch(DoNetControl.单选下拉菜单_枚举, false, "IsRead", "状态", "", 0, GetIsReadDictionary(), ""))
+                .AddGridSearch(new GridSearch(DoNetControl.文本框, true, "UserID", "用户ID", "", 100, "", ""))
+                .AddGridSearch(new GridSearch(DoNetControl.文本框, true, "NoticeName", "来源", "", 100, "", ""))
+                .AddGridSearch(new GridSearch(DoNetControl.文本框, true, "Title", "标题", "", 100, "", ""))
+                .AddGridSearch(new GridSearch(DoNetControl.Date, true, "MinTime", "开始时间", "", 120, "", ""))
+                .AddGridSearch(new GridSearch(DoNetControl.Date, true, "MaxTime", "结束时间", "", 120, "", ""));
             return flexi;
         }
 
@@ -116,25 +116,25 @@ namespace Lanravia.BLL
                 .SetDefaultValue("")
                 .SetParam(typeof(Lanravia.UserNoticeSelectAjaxController).FullName)
                 .SetOnShow("请选择通知目标，不选择则通知全部", "请选择通知目标，不选择则通知全部", "")
-                .SetInputValidator(new InputValidator(FormValidType.Str, "0", long.MaxValue.ToString(), "请选择通知目标", true, true));
+                .SetInputValidator(new InputValidator(FormValidType.字符串, "0", long.MaxValue.ToString(), "请选择通知目标", true, true));
             });
             formValidator.AddFormValidatorItem(delegate (FormValidatorItem op)
             {
-                op.Creat<UserNotice>("标题", m => m.Title, DoNetControl.text).SetDefaultValue("")
+                op.Creat<UserNotice>("标题", m => m.Title, DoNetControl.文本框).SetDefaultValue("")
                 .SetOnShow("请输入标题", "请输入标题", "请输入标题")
-                .SetInputValidator(new InputValidator(FormValidType.Str, "1", "20", "标题请输入1-20字符", true, true));
+                .SetInputValidator(new InputValidator(FormValidType.字符串, "1", "20", "标题请输入1-20字符", true, true));
             })
             .AddFormValidatorItem(delegate (FormValidatorItem op)
             {
                 op.Creat<UserNotice>("简介", m => m.Message, DoNetControl.textarea).SetDefaultValue("")
                 .SetOnShow("请输入简介", "请输入简介", "请输入简介")
-                .SetInputValidator(new InputValidator(FormValidType.Str, "1", "500", "简介请输入500字符以内", true, true));
+                .SetInputValidator(new InputValidator(FormValidType.字符串, "1", "500", "简介请输入500字符以内", true, true));
             })
             .AddFormValidatorItem(delegate (FormValidatorItem op)
             {
                 op.Creat<UserNotice>("详细内容", m => m.Comment, DoNetControl.editor).SetDefaultValue("")
                 .SetOnShow("请输入详细内容", "请输入详细内容", "")
-                .SetInputValidator(new InputValidator(FormValidType.Str, "0", "99999999", "详细内容请输入99999999字符以内", true, true));
+                .SetInputValidator(new InputValidator(FormValidType.字符串, "0", "99999999", "详细内容请输入99999999字符以内", true, true));
             });
             return formValidator;
         }

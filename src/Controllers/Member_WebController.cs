@@ -404,7 +404,7 @@ namespace Lanravia.Controllers
                 SessionHelper.Remove("WeiXinOAuthUserInfo");
                 // The automatic login's result is ignored; registration reports success even if
                 // this sign-in fails.
-                MemberUsersManager.Login(new Client_LoginMemberUsersDevice() { DeviceType = Enum.deviceType.页面版本, Source = "帐号", Email = account, UserPass = pass });
+                MemberUsersManager.Login(new Client_LoginMemberUsersDevice() { DeviceType = Enum.deviceType.Web, Source = "帐号", Email = account, UserPass = pass });
 
                 result.content = new { url = UserConfigHelper.AccountUrl };
             }

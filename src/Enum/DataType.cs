@@ -8,7 +8,6 @@ namespace Lanravia.Enum
         /// <summary>
         /// 按字符串比较
         /// </summary>
-        字符串 = 0,
-        String = 0
+        字符串 = 0
     }
 }

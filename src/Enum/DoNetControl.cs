@@ -1,7 +1,7 @@
 namespace Lanravia.Enum
 {
     /// <summary>
-    /// 表单及搜索控件类型；同一类控件的多个名称取同一个值
+    /// 表单及搜索控件类型
     /// </summary>
     public enum DoNetControl
     {
@@ -9,28 +9,16 @@ namespace Lanravia.Enum
         /// 单行文本框
         /// </summary>
         文本框 = 0,
-        TextBox = 0,
-        TextInput = 0,
-        Txt = 0,
-        text = 0,
-        NumberTextBox = 0,
 
         /// <summary>
         /// 单选下拉菜单，选项来自参数
         /// </summary>
         单选下拉菜单_枚举 = 1,
-        DropDownList = 1,
-        MyDropDownList = 1,
-        SelectList = 1,
-        select = 1,
 
         /// <summary>
         /// 日期
         /// </summary>
         Date = 2,
-        date = 2,
-        Data = 2,
-        DateYearPicker = 2,
 
         /// <summary>
         /// 密码框

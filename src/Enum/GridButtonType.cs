@@ -9,16 +9,10 @@ namespace Lanravia.Enum
         /// 打开页面
         /// </summary>
         打开_Tab选项卡 = 0,
-        Add = 0,
-        Second = 0,
 
         /// <summary>
         /// 把选中行的 id 提交给接口
         /// </summary>
-        接口请求 = 1,
-        Delete = 1,
-        DeleteList = 1,
-        Api = 1,
-        Code = 1
+        接口请求 = 1
     }
 }

@@ -8,7 +8,6 @@ namespace Lanravia.Enum
         /// <summary>
         /// 打开该行的页面（如修改页）
         /// </summary>
-        打开_Tab选项卡 = 0,
-        Edit = 0
+        打开_Tab选项卡 = 0
     }
 }

@@ -8,7 +8,6 @@ namespace Lanravia.Enum
         /// <summary>
         /// 相等
         /// </summary>
-        相等 = 0,
-        Equal = 0
+        相等 = 0
     }
 }

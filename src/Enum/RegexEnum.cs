@@ -14,7 +14,6 @@ namespace Lanravia.Enum
         /// 邮箱地址
         /// </summary>
         邮箱地址 = 1,
-        Email = 1,
 
         /// <summary>
         /// 用户名：英文字母、数字及下划线，以英文字母或下划线开头，3-18位

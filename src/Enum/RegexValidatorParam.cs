@@ -14,11 +14,6 @@ namespace Lanravia.Enum
         /// <summary>
         /// 服务端
         /// </summary>
-        Server = 2,
-
-        /// <summary>
-        /// 客户端与服务端
-        /// </summary>
-        IsMatch = 3
+        Server = 2
     }
 }

@@ -9,24 +9,10 @@ namespace Lanravia.Enum
         /// 未定义
         /// </summary>
         Unknown = 0,
-        // The four H5 names share the value 1. In this order ToString() of the value gives "Web"
-        // on Mono.
-        /// <summary>
-        /// H5网站（同 Web）
-        /// </summary>
-        web = 1,
-        /// <summary>
-        /// H5网站（同 Web）
-        /// </summary>
-        wap = 1,
         /// <summary>
         /// H5网站
         /// </summary>
         Web = 1,
-        /// <summary>
-        /// H5网站（同 Web）
-        /// </summary>
-        页面版本 = 1,
         /// <summary>
         /// android设备
         /// </summary>

@@ -29,7 +29,7 @@ namespace Lanravia.Models
         /// <summary>
         /// 用户所使用的设备
         /// </summary>		
-        public deviceType DeviceType { get; set; } = deviceType.wap;
+        public deviceType DeviceType { get; set; } = deviceType.Web;
 
         /// <summary>
         /// 客户端所使用的客户端的通用或英文名

@@ -110,7 +110,7 @@ namespace Lanravia
                 foreach (var s in Searches)
                 {
                     string style = s.Width > 0 ? " style=\"width:" + s.Width + "px\"" : "";
-                    if (s.Control == DoNetControl.DropDownList)
+                    if (s.Control == DoNetControl.单选下拉菜单_枚举)
                     {
                         sb.Append("<select name=\"" + Attr(s.Field) + "\" title=\"" + Attr(s.Title) + "\"" + style + "><option value=\"\">" + Html(s.Title) + "</option>");
                         foreach (var o in UI.GetOptions(s.Options))
@@ -128,7 +128,7 @@ namespace Lanravia
                 sb.Append("<div class=\"admin-grid-buttons\">\n");
                 foreach (var b in Buttons)
                 {
-                    sb.Append("<button type=\"button\" data-name=\"" + Attr(b.Name) + "\" data-" + (b.Type == GridButtonType.Add ? "open" : "post") + "=\"" + Attr(SystemUIHelper.GetUrl(b.Controller, b.Action)) + "\">" + Html(b.Title) + "</button>\n");
+                    sb.Append("<button type=\"button\" data-name=\"" + Attr(b.Name) + "\" data-" + (b.Type == GridButtonType.打开_Tab选项卡 ? "open" : "post") + "=\"" + Attr(SystemUIHelper.GetUrl(b.Controller, b.Action)) + "\">" + Html(b.Title) + "</button>\n");
                 }
                 sb.Append("</div>\n");
                 sb.Append("<table class=\"admin-grid-table\">\n<thead><tr><th><input type=\"checkbox\" class=\"admin-grid-all\" /></th>");

@@ -123,7 +123,7 @@ namespace Lanravia
                     case DoNetControl.textarea:
                     case DoNetControl.editor:
                         return "<textarea rows=\"" + (item.Control == DoNetControl.editor ? 12 : 4) + "\"" + common + " placeholder=\"" + Attr(item.Placeholder) + "\">" + Html(value) + "</textarea>";
-                    case DoNetControl.DropDownList:
+                    case DoNetControl.单选下拉菜单_枚举:
                         sb.Append("<select" + common + ">");
                         var options = UI.GetOptions(item.Param);
                         if (value != "" && !options.Any(o => o.Value == value))
