@@ -40,7 +40,7 @@ namespace Lanravia.BLL
                 .AddGridColumn(new GridColumn("用户名", "UserName", Creat<MemberUserLog>(m => m.UserName), false, "left", 80, false, false, ""))
                 .AddGridColumn(new GridColumn("操作类型", "MemberUsersLogType", Creat<MemberUserLog>(m => m.MemberUsersLogType.ToString()), false, "left", 100, false, false, ""))
                 .AddGridColumn(new GridColumn("操作", "Message", Creat<MemberUserLog>(m => m.Message), false, "left", 300, false, false, ""))
-                .AddGridColumn(new GridColumn("操作时间", "AddTime", Creat<MemberUserLog>(m => TimeHelper.FormatTime( m.AddTime)), false, "center", 120, false, false, ""));
+                .AddGridColumn(new GridColumn("操作时间", "AddTime", Creat<MemberUserLog>(m => m.AddTime.FormatTime()), false, "center", 120, false, false, ""));
 
 
             //用户权限判断

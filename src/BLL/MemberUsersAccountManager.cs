@@ -440,7 +440,7 @@ namespace Lanravia.BLL
         {
             // Only displayed rows of the type, ordered by Pid; the first argument 0 appears to
             // mean no row limit, in contrast to the 1 used in GetModelbyName.
-            return CacheHelper.GetOrSet(Command + "_" + accountType.ToString() + "_GetCacheList_", () => GetAllList(0, MyExtensions.And(MyExtensions.True<MemberUsersAccount>(), m => m.ModelType == accountType && m.IsDisplay), m => m.Pid));
+            return CacheHelper.GetOrSet(Command + "_" + accountType.ToString() + "_GetCacheList_", () => GetAllList(0, MyExtensions.True<MemberUsersAccount>().And(m => m.ModelType == accountType && m.IsDisplay), m => m.Pid));
         }
         /// <summary>
         /// 获取缓存常用表单

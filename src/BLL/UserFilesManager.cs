@@ -46,7 +46,7 @@ namespace Lanravia.BLL
 
                                                                                   }), false, "center", 200))
                                                                                   .AddGridColumn(new GridColumn("文件类型", "IsCache", GridServiceFun.Creat<UserFiles>(m => m.IsCache ? "缓存" : ""), false, "center", 60))
-                                                                                  .AddGridColumn(new GridColumn("操作时间", "AddTime", GridServiceFun.Creat<UserFiles>(m => TimeHelper.FormatTime(m.AddTime)), false, "center", 120))
+                                                                                  .AddGridColumn(new GridColumn("操作时间", "AddTime", GridServiceFun.Creat<UserFiles>(m => m.AddTime.FormatTime()), false, "center", 120))
                                                                                   .AddGridColumn(new GridColumn("操作IP", "AddIp", GridServiceFun.Creat<UserFiles>(m => m.AddIp), false, "center", 100));
             // The delete button is shown only to an admin holding the "UserFilesDelete" menu
             // permission; a missing principal or user model hides it.
@@ -84,7 +84,7 @@ namespace Lanravia.BLL
         {
             // The enum value passed in only selects the enum type; the list covers every
             // UserFilesType member.
-            var data = EnumExtensions.GetValueNameList(Enum.UserFilesType.头像);
+            var data = Enum.UserFilesType.头像.GetValueNameList();
             Dictionary<string, string> dic = new Dictionary<string, string>();
             if (data != null)
             {

@@ -83,7 +83,7 @@ namespace Lanravia.BLL
             ).AddGridColumn
             (
                 new GridColumn("操作时间", "AddTime", GridServiceFun.Creat<UserLoginDevice>(
-                    m => TimeHelper.FormatTime(m.AddTime))
+                    m => m.AddTime.FormatTime())
                     , false, "left", 120, false, false
                 )
             ).AddGridColumn

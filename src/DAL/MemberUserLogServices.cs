@@ -107,15 +107,15 @@ namespace Lanravia.DAL
             // the mapping in ModelCreating.
             Dictionary<string, bool> Dic = new Dictionary<string, bool>();
             // Only ID is flagged true here; the bool marks the key column among the listed fields.
-            Lanravia.PropertyHelper.AddProperty<MemberUserLog>(Dic, k => k.ID, true);
-            Lanravia.PropertyHelper.AddProperty<MemberUserLog>(Dic, k => k.UserID, false);
-            Lanravia.PropertyHelper.AddProperty<MemberUserLog>(Dic, k => k.MemberUsersLogType, false);
-            Lanravia.PropertyHelper.AddProperty<MemberUserLog>(Dic, k => k.Mobile, false);
-            Lanravia.PropertyHelper.AddProperty<MemberUserLog>(Dic, k => k.Email, false);
-            Lanravia.PropertyHelper.AddProperty<MemberUserLog>(Dic, k => k.UserName, false);
-            Lanravia.PropertyHelper.AddProperty<MemberUserLog>(Dic, k => k.Message, false);
-            Lanravia.PropertyHelper.AddProperty<MemberUserLog>(Dic, k => k.AddTime, false);
-            Lanravia.PropertyHelper.AddProperty<MemberUserLog>(Dic, k => k.AddIp, false);
+            Dic.AddProperty<MemberUserLog>(k => k.ID, true);
+            Dic.AddProperty<MemberUserLog>(k => k.UserID, false);
+            Dic.AddProperty<MemberUserLog>(k => k.MemberUsersLogType, false);
+            Dic.AddProperty<MemberUserLog>(k => k.Mobile, false);
+            Dic.AddProperty<MemberUserLog>(k => k.Email, false);
+            Dic.AddProperty<MemberUserLog>(k => k.UserName, false);
+            Dic.AddProperty<MemberUserLog>(k => k.Message, false);
+            Dic.AddProperty<MemberUserLog>(k => k.AddTime, false);
+            Dic.AddProperty<MemberUserLog>(k => k.AddIp, false);
             return Dic;
         }
 		/// <summary>

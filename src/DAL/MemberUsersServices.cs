@@ -78,47 +78,47 @@ namespace Lanravia.DAL
             Dictionary<string, bool> op = new Dictionary<string, bool>();
 
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.ID, true);
+            op.AddProperty<MemberUsers>(m => m.ID, true);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.MemberUserGroupId);
+            op.AddProperty<MemberUsers>(m => m.MemberUserGroupId);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.CountryCode);
+            op.AddProperty<MemberUsers>(m => m.CountryCode);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.Mobile);
+            op.AddProperty<MemberUsers>(m => m.Mobile);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.Email);
+            op.AddProperty<MemberUsers>(m => m.Email);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.UserName);
+            op.AddProperty<MemberUsers>(m => m.UserName);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.UserPass);
+            op.AddProperty<MemberUsers>(m => m.UserPass);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.NickName);
+            op.AddProperty<MemberUsers>(m => m.NickName);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.FirstName);
+            op.AddProperty<MemberUsers>(m => m.FirstName);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.LastName);
+            op.AddProperty<MemberUsers>(m => m.LastName);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.Sex);
+            op.AddProperty<MemberUsers>(m => m.Sex);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.Avatar);
+            op.AddProperty<MemberUsers>(m => m.Avatar);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.Status);
+            op.AddProperty<MemberUsers>(m => m.Status);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.AddTime);
+            op.AddProperty<MemberUsers>(m => m.AddTime);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.AddIp);
+            op.AddProperty<MemberUsers>(m => m.AddIp);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.ExTime);
+            op.AddProperty<MemberUsers>(m => m.ExTime);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.ExIp);
+            op.AddProperty<MemberUsers>(m => m.ExIp);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.LastTime);
+            op.AddProperty<MemberUsers>(m => m.LastTime);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.LastIp);
+            op.AddProperty<MemberUsers>(m => m.LastIp);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.ErrLoginCount);
+            op.AddProperty<MemberUsers>(m => m.ErrLoginCount);
 
-            PropertyHelper.AddProperty<MemberUsers>(op, m => m.ErrLoginTime);
+            op.AddProperty<MemberUsers>(m => m.ErrLoginTime);
 
             return op;
         }

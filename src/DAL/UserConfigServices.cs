@@ -36,27 +36,23 @@ namespace Lanravia.DAL
         {
             builder.Entity<UserConfig>().ToTable(TableName());
             builder.Entity<UserConfig>().HasKey(m => m.ID);
-            MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.ID), MyDataHelperAbstract.IsUnicode).IsRequired();
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.RegisterUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.LoginUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.LoginOutUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.AccountUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.EditPasswordUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.ForgetUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.ShopcartUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.CheckOutUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.OrdersUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.EditEmailUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.PaymentUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.OrderDetailUrl), MyDataHelperAbstract.IsUnicode).IsRequired(), 0);
-            // AddTime and LastTime are routed through the same IsUnicode helper as the text
-            // columns before their DateTime default is applied.
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.AddTime), MyDataHelperAbstract.IsUnicode).IsRequired(), ColumnType_DateTime);
-            // The IP columns call the fluent IsUnicode and HasMaxLength directly rather than the
-            // MySystemDataServiceInit.IsUnicode helper, which the other columns use.
-            MySystemDataServiceInit.HasDefaultValue(builder.Entity<UserConfig>().Property(m => m.AddIP).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(50), ColumnType_LimitText);
-            MySystemDataServiceInit.HasDefaultValue(MySystemDataServiceInit.IsUnicode(builder.Entity<UserConfig>().Property(m => m.LastTime), MyDataHelperAbstract.IsUnicode).IsRequired(), ColumnType_DateTime);
-            MySystemDataServiceInit.HasDefaultValue(builder.Entity<UserConfig>().Property(m => m.LastIP).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(50), ColumnType_LimitText);
+            builder.Entity<UserConfig>().Property(m => m.ID).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired();
+            builder.Entity<UserConfig>().Property(m => m.RegisterUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.LoginUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.LoginOutUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.AccountUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.EditPasswordUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.ForgetUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.ShopcartUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.CheckOutUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.OrdersUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.EditEmailUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.PaymentUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.OrderDetailUrl).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
+            builder.Entity<UserConfig>().Property(m => m.AddTime).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(ColumnType_DateTime);
+            builder.Entity<UserConfig>().Property(m => m.AddIP).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(50).HasDefaultValue(ColumnType_LimitText);
+            builder.Entity<UserConfig>().Property(m => m.LastTime).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(ColumnType_DateTime);
+            builder.Entity<UserConfig>().Property(m => m.LastIP).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasMaxLength(50).HasDefaultValue(ColumnType_LimitText);
         }
 
         /// <summary>
@@ -66,23 +62,23 @@ namespace Lanravia.DAL
         public static Dictionary<string, bool> GetDataColumn()
         {
             Dictionary<string, bool> columnList = new Dictionary<string, bool>();
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.ID, true);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.RegisterUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.LoginUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.LoginOutUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.AccountUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.EditPasswordUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.ForgetUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.ShopcartUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.CheckOutUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.OrdersUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.EditEmailUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.PaymentUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.OrderDetailUrl, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.AddTime, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.AddIP, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.LastTime, false);
-            PropertyHelper.AddProperty<UserConfig>(columnList, m => m.LastIP, false);
+            columnList.AddProperty<UserConfig>(m => m.ID, true);
+            columnList.AddProperty<UserConfig>(m => m.RegisterUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.LoginUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.LoginOutUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.AccountUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.EditPasswordUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.ForgetUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.ShopcartUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.CheckOutUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.OrdersUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.EditEmailUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.PaymentUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.OrderDetailUrl, false);
+            columnList.AddProperty<UserConfig>(m => m.AddTime, false);
+            columnList.AddProperty<UserConfig>(m => m.AddIP, false);
+            columnList.AddProperty<UserConfig>(m => m.LastTime, false);
+            columnList.AddProperty<UserConfig>(m => m.LastIP, false);
             return columnList;
         }
         #endregion

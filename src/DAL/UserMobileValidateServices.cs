@@ -63,22 +63,22 @@ namespace Lanravia.DAL
         {
             Dictionary<string, bool> list = new Dictionary<string, bool>();
             // ID is the only column added with true. Every other column is added with false.
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.ID, true);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.UserID, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.SendType, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.CountryCode, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.Mobile, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.UserName, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.VerifyCode, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.Status, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.CheckTimes, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.Result, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.ResultStatus, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.AddTime, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.AddIp, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.ExpiredTime, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.LastTime, false);
-            PropertyHelper.AddProperty<UserMobileValidate>(list, m => m.LastIp, false);
+            list.AddProperty<UserMobileValidate>(m => m.ID, true);
+            list.AddProperty<UserMobileValidate>(m => m.UserID, false);
+            list.AddProperty<UserMobileValidate>(m => m.SendType, false);
+            list.AddProperty<UserMobileValidate>(m => m.CountryCode, false);
+            list.AddProperty<UserMobileValidate>(m => m.Mobile, false);
+            list.AddProperty<UserMobileValidate>(m => m.UserName, false);
+            list.AddProperty<UserMobileValidate>(m => m.VerifyCode, false);
+            list.AddProperty<UserMobileValidate>(m => m.Status, false);
+            list.AddProperty<UserMobileValidate>(m => m.CheckTimes, false);
+            list.AddProperty<UserMobileValidate>(m => m.Result, false);
+            list.AddProperty<UserMobileValidate>(m => m.ResultStatus, false);
+            list.AddProperty<UserMobileValidate>(m => m.AddTime, false);
+            list.AddProperty<UserMobileValidate>(m => m.AddIp, false);
+            list.AddProperty<UserMobileValidate>(m => m.ExpiredTime, false);
+            list.AddProperty<UserMobileValidate>(m => m.LastTime, false);
+            list.AddProperty<UserMobileValidate>(m => m.LastIp, false);
             return list;
         }
 

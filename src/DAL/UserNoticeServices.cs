@@ -88,19 +88,19 @@ namespace Lanravia.DAL
             //用于存储数据列属性
             var dic = new Dictionary<string, bool>();
             //添加属性
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.ID, true);
+            dic.AddProperty<UserNotice>(m => m.ID, true);
             // The order of these entries sets the column order of the INSERT in InsertAllList. ID
             // must stay first and UserID second to line up with the "null, a.ID" select list.
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.UserID);
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.NoticeName);
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.Title);
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.Message);
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.Comment);
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.IsRead);
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.AddTime);
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.AddIp);
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.ReadTime);
-            PropertyHelper.AddProperty<UserNotice>(dic, m => m.ReadIp);
+            dic.AddProperty<UserNotice>(m => m.UserID);
+            dic.AddProperty<UserNotice>(m => m.NoticeName);
+            dic.AddProperty<UserNotice>(m => m.Title);
+            dic.AddProperty<UserNotice>(m => m.Message);
+            dic.AddProperty<UserNotice>(m => m.Comment);
+            dic.AddProperty<UserNotice>(m => m.IsRead);
+            dic.AddProperty<UserNotice>(m => m.AddTime);
+            dic.AddProperty<UserNotice>(m => m.AddIp);
+            dic.AddProperty<UserNotice>(m => m.ReadTime);
+            dic.AddProperty<UserNotice>(m => m.ReadIp);
             //返回结果
             return dic;
         }
