@@ -77,10 +77,8 @@ namespace Lanravia
                 swhere = swhere.And(li => li.UserName.Contains(keyWord) || (li.ID + "").Contains(keyWord) || li.Mobile.Contains(keyWord) || li.Email.Contains(keyWord));
             }
 
-            int mylimit = limit;
-            int mypage = page;
             // Newest first, with ID breaking ties on equal AddTime.
-            var list = MemberUsersManager.GetAllList(mylimit, mypage, out total,
+            var list = MemberUsersManager.GetAllList(limit, page, out total,
                 new Dictionary<Expression<Func<MemberUsers, object>>, bool>
                     {
                         {model=>model.AddTime,false},
@@ -97,7 +95,7 @@ namespace Lanravia
                     {
                         value = li.ID.ToString(),
                         name = EncodingHelper.HtmlEncode((li.UserName) + " [" + li.Mobile + "][" + li.Email + "][ID:" + li.ID.ToString() + "]"),
-                        selected = selected.FirstOrDefault(s => s.value == (li.ID.ToString() ?? "")) != null,
+                        selected = selected.FirstOrDefault(s => s.value == li.ID.ToString()) != null,
                         disabled = false
                     });
                 }

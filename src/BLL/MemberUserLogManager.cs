@@ -55,7 +55,7 @@ namespace Lanravia.BLL
 
             // The drop-down uses the log type name as both value and label, so the search posts
             // the name and not the numeric enum value.
-            fg.AddGridSearch(new GridSearch(Enum.DoNetControl.单选下拉菜单_枚举, false, "MemberUsersLogType", "操作类型", "", 0, (Dictionary<string, string>)GetMemberUserLogTypeDictionary(), ""))
+            fg.AddGridSearch(new GridSearch(Enum.DoNetControl.单选下拉菜单_枚举, false, "MemberUsersLogType", "操作类型", "", 0, GetMemberUserLogTypeDictionary(), ""))
                 .AddGridSearch(new GridSearch(Enum.DoNetControl.文本框, true, "UserID", "用户ID", "", 100, "", ""))
                 .AddGridSearch(new GridSearch(Enum.DoNetControl.文本框, true, "Mobile", "手机号码", "", 100, "", ""))
                 .AddGridSearch(new GridSearch(Enum.DoNetControl.文本框, true, "Email", "邮箱地址", "", 100, "", ""))
@@ -76,7 +76,7 @@ namespace Lanravia.BLL
             // whole MemberUsersLogType enum; which member is used does not change the list.
             foreach (var n in MemberUsersLogType.登录失败.GetValueNameList())
             {
-                ((Dictionary<string, string>)dic).Add(n.Value, n.Value);
+                dic.Add(n.Value, n.Value);
             }
             return dic;
         }

@@ -97,7 +97,7 @@ namespace Lanravia.BLL
                     op
                     .Creat("表单类型", "ModelType", DoNetControl.单选下拉菜单_枚举)
                     .SetParam(GetModelTypeList()).SetDefaultValue("").SetOnShow("请选择表单类型", "请选择表单类型", "请选择表单类型")
-                    .SetInputValidator(new InputValidator(FormValidType.字符串, "0", Int32.MaxValue.ToString() ?? "", "请选择表单类型", true, true));
+                    .SetInputValidator(new InputValidator(FormValidType.字符串, "0", Int32.MaxValue.ToString(), "请选择表单类型", true, true));
                 })
                 .AddFormValidatorItem((op) =>
                 {
@@ -110,7 +110,7 @@ namespace Lanravia.BLL
                     .Creat("字段名", "Name", DoNetControl.单选下拉菜单_枚举)
                     .SetDefaultValue("").SetOnShow("请选择字段名", "请选择字段名", "请选择字段名")
                     .SetParam(GetColumnList())
-                    .SetInputValidator(new InputValidator(FormValidType.字符串, "1", Int32.MaxValue.ToString() ?? "", "请选择字段名", true, true));
+                    .SetInputValidator(new InputValidator(FormValidType.字符串, "1", Int32.MaxValue.ToString(), "请选择字段名", true, true));
                 })
                 .AddFormValidatorItem((op) =>
                 {
@@ -119,12 +119,12 @@ namespace Lanravia.BLL
                     .SetDefaultValue("")
                     .SetParam(UI.GetDoNetControlList())
                     .SetOnShow("请选择控件", "请选择控件", "请选择控件")
-                    .SetInputValidator(new InputValidator(FormValidType.字符串, "1", Int32.MaxValue.ToString() ?? "", "请选择控件", true, true));
+                    .SetInputValidator(new InputValidator(FormValidType.字符串, "1", Int32.MaxValue.ToString(), "请选择控件", true, true));
                 })
                 .AddFormValidatorItem((op) =>
                 {
                     op.Creat("排序", "Pid").SetDefaultValue("").SetOnShow("请输入排序", "请输入排序", "排序不能留空")
-                    .SetInputValidator(new InputValidator(FormValidType.数字, "0", Int64.MaxValue.ToString() ?? "", "排序请输入[0-" + Int64.MaxValue.ToString() + "]之间的数字", true, true));
+                    .SetInputValidator(new InputValidator(FormValidType.数字, "0", Int64.MaxValue.ToString(), "排序请输入[0-" + Int64.MaxValue.ToString() + "]之间的数字", true, true));
                 })
                 .AddFormValidatorItem((op) =>
                 {
@@ -159,7 +159,7 @@ namespace Lanravia.BLL
                     op.Creat("限制类型", "FormValidType", DoNetControl.单选下拉菜单_枚举)
                     .SetDefaultValue("").SetParam(UI.GetFormValidTypeList())
                     .SetOnShow("请选择限制类型", "请选择限制类型", "请选择限制类型")
-                    .SetInputValidator(new InputValidator(FormValidType.字符串, "1", Int32.MaxValue.ToString() ?? "", "请选择限制类型", true, true));
+                    .SetInputValidator(new InputValidator(FormValidType.字符串, "1", Int32.MaxValue.ToString(), "请选择限制类型", true, true));
                 })
                 .AddFormValidatorItem((op) =>
                 {
@@ -185,7 +185,7 @@ namespace Lanravia.BLL
                      .SetDefaultValue("")
                      .SetParam(GetColumnList(true))
                      .SetOnShow("请选择重复值字段", "请选择重复值字段", "")
-                     .SetInputValidator(new InputValidator(FormValidType.字符串, "0", Int32.MaxValue.ToString() ?? "", "请选择重复值字段", true, true));
+                     .SetInputValidator(new InputValidator(FormValidType.字符串, "0", Int32.MaxValue.ToString(), "请选择重复值字段", true, true));
                 })
                 .AddFormValidatorItem((op) =>
                 {
@@ -199,7 +199,7 @@ namespace Lanravia.BLL
                      .SetDefaultValue("")
                      .SetParam(UI.GetValidTypeList())
                      .SetOnShow("请选择正则验证", "请选择正则验证", "")
-                     .SetInputValidator(new InputValidator(FormValidType.字符串, "0", Int32.MaxValue.ToString() ?? "", "请选择正则验证", true, true));
+                     .SetInputValidator(new InputValidator(FormValidType.字符串, "0", Int32.MaxValue.ToString(), "请选择正则验证", true, true));
                 })
                  .AddFormValidatorItem((op) =>
                  {
@@ -262,7 +262,7 @@ namespace Lanravia.BLL
             {
                 // The key segment is the enum name followed by "_", matching the keys built in
                 // GetCacheList and GetUseFormValidator.
-                CacheHelper.RemoveStart(Command + "_" + (accountType as MemberUsersAccountType?).ToString() + "_");
+                CacheHelper.RemoveStart(Command + "_" + accountType.ToString() + "_");
             }
         }
         #endregion

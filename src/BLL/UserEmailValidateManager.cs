@@ -946,12 +946,11 @@ namespace Lanravia.BLL
         /// </summary>
         public static Dictionary<string, string> GetSendType()
         {
-            var dic = new Dictionary<string, string>()
+            return new Dictionary<string, string>()
             {
                 {UserValidateType.忘记密码.ToString(),"忘记密码" },
                 {UserValidateType.注册.ToString(),"注册帐号" },
             };
-            return dic;
         }
 
         /// <summary>
@@ -960,12 +959,11 @@ namespace Lanravia.BLL
         /// </summary>
         public static Dictionary<string, string> GetStatus()
         {
-            var dic = new Dictionary<string, string>()
+            return new Dictionary<string, string>()
             {
                 {true.ToString(),"成功" },
                 {false.ToString(),"失败/无" },
             };
-            return dic;
         }
 
         /// <summary>

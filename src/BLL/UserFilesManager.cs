@@ -92,7 +92,7 @@ namespace Lanravia.BLL
                 {
                     // Keys are the numeric values of the enum, which the UserFilesType filter
                     // sends back.
-                    dic.Add(pair.Key.ToString() ?? "", pair.Value);
+                    dic.Add(pair.Key.ToString(), pair.Value);
                 }
             }
 

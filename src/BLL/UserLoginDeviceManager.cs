@@ -126,7 +126,7 @@ namespace Lanravia.BLL
         public static Dictionary<string, string> GetDeviceType()
         {
             // Keys are the enum names, matching DeviceType.ToString() in the grid column.
-            var result = new Dictionary<string, string>
+            return new Dictionary<string, string>
             {
                 { Lanravia.Enum.deviceType.Unknown.ToString(), "未知" },
                 { Lanravia.Enum.deviceType.Android.ToString(), "安卓" },
@@ -134,8 +134,6 @@ namespace Lanravia.BLL
                 { Lanravia.Enum.deviceType.WX.ToString(), "微信小程序" },
                 { Lanravia.Enum.deviceType.Web.ToString(), "H5网站" },
             };
-
-            return result;
         }
         #endregion
 
@@ -515,8 +513,7 @@ namespace Lanravia.BLL
             }
             else
             {
-                bool bol = UserLoginDeviceServices.DeletebyId(Id);
-                if (bol)
+                if (UserLoginDeviceServices.DeletebyId(Id))
                 {
                     RemoveCache(myIdModel.UserID);
                     myreturn.Set(true, 5002, "用户设备已删除！");

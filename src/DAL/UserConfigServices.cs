@@ -22,8 +22,7 @@ namespace Lanravia.DAL
         /// </summary>
         public static string TableName()
         {
-            Type modelType = typeof(UserConfig);
-            return modelType.Name.ToLower();
+            return typeof(UserConfig).Name.ToLower();
         }
         #region 默认设置
 

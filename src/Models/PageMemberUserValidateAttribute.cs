@@ -57,11 +57,9 @@ namespace Lanravia.Models
 
         }
 
-        public static bool CheckSign(MyDictionary<string, dynamic> dcc)
+        public static bool CheckSign(MyDictionary<string, dynamic> dc)
         {
 
-            bool flag = false;
-            MyDictionary<string, dynamic> dc = dcc;
             string post_sign = dc.GetStringValue("post_sign") ?? "";
             long post_time = dc.GetLongValue("post_time", 0);
 
@@ -76,8 +74,7 @@ namespace Lanravia.Models
             //上下间隔2分钟
             if (time < TimeHelper.Now.AddMinutes(-2) || time > TimeHelper.Now.AddMinutes(2))
             {
-                flag = false;
-                return flag;
+                return false;
             }
 
             string url = dc.ToUrl(false, false);
@@ -93,9 +90,7 @@ namespace Lanravia.Models
             url += "&" + time.ToString("yyyy-MM-dd HH:mm:ss:fff") + Url.ToLower() + "YOUR_SIGN_SECRET";
 
             url = EncodingHelper.GetMd5(url);
-            flag = FixedTimeEquals(url, post_sign);
-
-            return flag;
+            return FixedTimeEquals(url, post_sign);
         }
 
         private static bool FixedTimeEquals(string expected, string actual)
