@@ -28,10 +28,10 @@ namespace Lanravia
             if (list != null && list.Count > 0)
             {
                 int success = 0, failure = 0;
-                List<MemberUsers> list2 = new List<MemberUsers>();
-                foreach (var itemO in list)
+                List<MemberUsers> updatedUsers = new List<MemberUsers>();
+                foreach (var user in list)
                 {
-                    ResultModel m = UploadHelper.JqueryUploaderRemote(itemO.Avatar, UploadType.image);
+                    ResultModel m = UploadHelper.JqueryUploaderRemote(user.Avatar, UploadType.image);
                     if (m.success)
                     {
                         // A successful upload with an empty filename counts as neither success nor
@@ -39,8 +39,8 @@ namespace Lanravia
                         string newurl = (m.content as MyDictionary<string, object>).GetStringValue("filename", "");
                         if (!string.IsNullOrWhiteSpace(newurl))
                         {
-                            itemO.Avatar = newurl;
-                            list2.Add(itemO);
+                            user.Avatar = newurl;
+                            updatedUsers.Add(user);
                             success++;
                         }
                     }
@@ -48,15 +48,15 @@ namespace Lanravia
                     {
                         // Only the URL is logged. The failure message from the upload result is
                         // dropped.
-                        LogHelper.DeBug(itemO.Avatar);
+                        LogHelper.DeBug(user.Avatar);
                         failure++;
                     }
                 }
-                if (list2.Count > 0)
+                if (updatedUsers.Count > 0)
                 {
                     // All rewritten users are saved in one batch. If it fails, none of the new
                     // avatar paths are stored, although the files were already copied.
-                    if (MemberUsersServices.Update(list2))
+                    if (MemberUsersServices.Update(updatedUsers))
                     {
                         res = new KeyValuePair<bool, string>(true, success + "张图片保存成功" + (failure > 0 ? "," + failure + "张图片保存失败" : ""));
                     }

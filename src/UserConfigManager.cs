@@ -25,13 +25,13 @@ namespace Lanravia
              {
                  // Only the lowest-ID UserConfig row is used. It is cloned, so callers changing
                  // the cached object do not change the row GetModelbyAsc returned.
-                 var m = GetModelbyAsc()?.Clone<UserConfig>();
+                 var config = GetModelbyAsc()?.Clone<UserConfig>();
 
                  // With no stored row, built-in page IDs are used. OrdersUrl and OrderDetailUrl
                  // both default to 38. The result is cached like a stored row, so later inserts
                  // show up only after RemoveCache.
-                 if (m == null)
-                     m = new UserConfig()
+                 if (config == null)
+                     config = new UserConfig()
                      {
                          RegisterUrl = 29,
                          LoginUrl = 30,
@@ -48,7 +48,7 @@ namespace Lanravia
                          OrderDetailUrl = 38
                      };
                  // Never null: either the cloned row or the defaults.
-                 return m;
+                 return config;
              });
         }
 
@@ -170,27 +170,27 @@ namespace Lanravia
         /// </summary>
         public static ResultModel Update(UserConfig model)
         {
-            ResultModel m = new ResultModel(Command);
+            ResultModel result = new ResultModel(Command);
 
             // A null model returns code 1000 without validating or touching storage.
             if (model == null)
             {
-                m.Set(false, 1000, "获取信息失败！");
+                result.Set(false, 1000, "获取信息失败！");
             }
             else
             {
-                // The validator result replaces m, so a failed check is returned with the
+                // The validator result replaces the first one, so a failed check is returned with the
                 // validator's own codes and messages.
-                m = GetFormValidator("1").Check(model);
-                if (m.success)
+                result = GetFormValidator("1").Check(model);
+                if (result.success)
                 {
-                    // Resets the result's command after the validator's result has replaced m.
-                    m.Set(Command);
+                    // Resets the command after the validator's result has replaced the first one.
+                    result.Set(Command);
 
                     // One settings row is kept: insert when none exists, otherwise update the
                     // lowest-ID row.
-                    var one = GetModelbyAsc();
-                    if (one == null)
+                    var config = GetModelbyAsc();
+                    if (config == null)
                     {
                         // On first insert, the Last* fields are copied from the Add* values, so
                         // both pairs start out equal.
@@ -204,36 +204,36 @@ namespace Lanravia
                         if (model.ID > 0)
                         {
                             RemoveCache();
-                            m.Set(true, 1002, "操作成功！", model);
+                            result.Set(true, 1002, "操作成功！", model);
                         }
                         else
                         {
-                            m.Set(false, 1003, "操作失败！");
+                            result.Set(false, 1003, "操作失败！");
                         }
                     }
                     else
                     {
                         // Only the fields listed in the validator are copied onto the stored row,
                         // so AddTime and AddIP stay as they were.
-                        UI.SetChangeValue(one, model, GetFormValidator("1").GetFormValidatorItemArray());
-                        one.LastTime = TimeHelper.Now;
-                        one.LastIP = IPUrlHelper.GetIP();
-                        if (UserConfigServices.Update(one))
+                        UI.SetChangeValue(config, model, GetFormValidator("1").GetFormValidatorItemArray());
+                        config.LastTime = TimeHelper.Now;
+                        config.LastIP = IPUrlHelper.GetIP();
+                        if (UserConfigServices.Update(config))
                         {
                             // The cache is cleared only after the write succeeds, so a failed
                             // update keeps the old cached settings.
                             RemoveCache();
-                            m.Set(true, 2001, "操作成功！", one);
+                            result.Set(true, 2001, "操作成功！", config);
                         }
                         else
                         {
-                            m.Set(false, 2002, "操作失败！");
+                            result.Set(false, 2002, "操作失败！");
                         }
                     }
                 }
             }
 
-            return m;
+            return result;
         }
 
         /// <summary>

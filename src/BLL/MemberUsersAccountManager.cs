@@ -34,8 +34,8 @@ namespace Lanravia.BLL
         {
             // Fetched once so each grid row's control enum is mapped to its display text without
             // reloading the list.
-            var dlist = UI.GetDoNetControlList();
-            var model = UIContextBase.SimpleGrid(apiController, Command + "List")
+            var controlList = UI.GetDoNetControlList();
+            var grid = UIContextBase.SimpleGrid(apiController, Command + "List")
                 .SetUsePager(true)
                 .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<MemberUsersAccount>((m) => m.ID), false, "left", 50, false, false, ""))
                 .AddGridColumn(new GridColumn("表单类型", "ModelType", GridServiceFun.Creat<MemberUsersAccount>((m) => m.ModelType.ToString()), false, "left", 100, false, false, ""))
@@ -44,7 +44,7 @@ namespace Lanravia.BLL
                 .AddGridColumn(new GridColumn("必填", "IsRequired", GridServiceFun.Creat<MemberUsersAccount>((m) => m.IsRequired ? "必填" : ""), false, "left", 50, false, false, ""))
                 .AddGridColumn(new GridColumn("排序", "Pid", GridServiceFun.Creat<MemberUsersAccount>((m) => m.Pid), false, "left", 60, false, false, ""))
                 .AddGridColumn(new GridColumn("显示", "IsDisplay", GridServiceFun.Creat<MemberUsersAccount>((m) => m.IsDisplay ? "显示" : "隐藏"), false, "left", 60, false, false, ""))
-                .AddGridColumn(new GridColumn("控件", "DoNetControl", GridServiceFun.Creat<MemberUsersAccount>((m) => dlist.GetStringValue(m.DoNetControl.ToString())), false, "left", 100, false, false, ""));
+                .AddGridColumn(new GridColumn("控件", "DoNetControl", GridServiceFun.Creat<MemberUsersAccount>((m) => controlList.GetStringValue(m.DoNetControl.ToString())), false, "left", 100, false, false, ""));
             // Row and toolbar buttons are added only for an administrator who holds the matching
             // Edit, Add or Delete menu right; with no principal the grid has columns and search
             // but no actions.
@@ -53,28 +53,28 @@ namespace Lanravia.BLL
             {
                 if (Lanravia.AdminHelper.CheckMenus(authorize.UserModel, Command + "Edit").success)
                 {
-                    model.AddGridColumnButton(new GridColumnButton(pageController, GridColumnButtonType.打开_Tab选项卡, "修改", "Edit_ID", GridServiceFun.Creat<MemberUsersAccount>((m) => m.ID),
+                    grid.AddGridColumnButton(new GridColumnButton(pageController, GridColumnButtonType.打开_Tab选项卡, "修改", "Edit_ID", GridServiceFun.Creat<MemberUsersAccount>((m) => m.ID),
                         "edit", Command + "Edit?id={id}", "", false, "center", 60, false, false));
                 }
                 if (Lanravia.AdminHelper.CheckMenus(authorize.UserModel, Command + "Add").success)
                 {
-                    model.AddGridButton(new GridButton(pageController, GridButtonType.打开_Tab选项卡, "Add", "添加", Command + "Add", "add", " "));
+                    grid.AddGridButton(new GridButton(pageController, GridButtonType.打开_Tab选项卡, "Add", "添加", Command + "Add", "add", " "));
                     // The copy button appears only when the site config is in debug mode, and only
                     // for users who may add.
                     if (WebConfigManager.GetConfigByCache().isDeBug)
                     {
-                        model.AddGridButton(new GridButton(apiController, GridButtonType.接口请求, "Post", "复制", Command + "Copy", "post", " "));
+                        grid.AddGridButton(new GridButton(apiController, GridButtonType.接口请求, "Post", "复制", Command + "Copy", "post", " "));
                     }
                 }
                 if (Lanravia.AdminHelper.CheckMenus(authorize.UserModel, Command + "Delete").success)
                 {
-                    model.AddGridButton(new GridButton(apiController, GridButtonType.接口请求, "Delete", "删除", Command + "Delete", "delete", " "));
+                    grid.AddGridButton(new GridButton(apiController, GridButtonType.接口请求, "Delete", "删除", Command + "Delete", "delete", " "));
                 }
             }
-            model.AddGridSearch(new GridSearch(DoNetControl.单选下拉菜单_枚举, false, "ModelType", "表单类型", "", 0, GetModelTypeList(), ""))
+            grid.AddGridSearch(new GridSearch(DoNetControl.单选下拉菜单_枚举, false, "ModelType", "表单类型", "", 0, GetModelTypeList(), ""))
                 .AddGridSearch(new GridSearch(DoNetControl.文本框, true, "Title", "参数标题", "", 0, "", ""))
                 .AddGridSearch(new GridSearch(DoNetControl.文本框, true, "Name", "参数名", "", 0, "", ""));
-            return model;
+            return grid;
         }
 
         public static Dictionary<string, string> GetModelTypeList()
@@ -225,13 +225,13 @@ namespace Lanravia.BLL
                 }
                 try
                 {
-                    var dlits = typeof(MemberUsers).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
-                    if (dlits != null)
+                    var properties = typeof(MemberUsers).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+                    if (properties != null)
                     {
                         // Excluded names are compared in lower case, so UnIncludeColumns is
                         // expected to return lower-case names.
                         var unIncludeName = GetWriteContext()?.UnIncludeColumns() ?? new List<string>();
-                        foreach (var item in dlits)
+                        foreach (var item in properties)
                         {
                             if (!unIncludeName.Contains(item.Name.ToLower()))
                             {
@@ -276,36 +276,36 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static ResultModel Insert(MemberUsersAccount model, long webId)
         {
-            ResultModel jar = new ResultModel(Command);
+            ResultModel result = new ResultModel(Command);
             if (model == null)
             {
-                jar.Set(false, 10000, "获取信息失败！");
+                result.Set(false, 10000, "获取信息失败！");
             }
             else
             {
                 // Form rules are checked first; the checks below apply only when they pass, and
                 // the result is then reset to this command before them.
-                jar = GetFormValidator(webId, "1").Check(model);
-                if (jar.success)
+                result = GetFormValidator(webId, "1").Check(model);
+                if (result.success)
                 {
-                    jar.Set(Command);
+                    result.Set(Command);
                     // Regex and compare checks each need their own error text, because the
                     // generated form uses that text as the message.
                     if (model.ValidList != RegexEnum.无验证 && string.IsNullOrWhiteSpace(model.ValidError))
                     {
-                        jar.Set(false, 10002, "请输入正则错误提示!");
+                        result.Set(false, 10002, "请输入正则错误提示!");
                     }
                     else if (!string.IsNullOrWhiteSpace(model.EqFieldKey) && string.IsNullOrWhiteSpace(model.EqFieldError))
                     {
-                        jar.Set(false, 1007, "请输入相等字段错误提示!");
+                        result.Set(false, 1007, "请输入相等字段错误提示!");
                     }
                     else if (WebInfoManager.GetModelbyCacheId(webId) == null)
                     {
-                        jar.Set(false, 10001, "当前目录不存在，请刷新后再试！");
+                        result.Set(false, 10001, "当前目录不存在，请刷新后再试！");
                     }
                     else if (GetModelbyName(model.ModelType, model.Name) != null)
                     {
-                        jar.Set(false, 10003, "该字段信息已存在!");
+                        result.Set(false, 10003, "该字段信息已存在!");
                     }
                     else
                     {
@@ -319,16 +319,16 @@ namespace Lanravia.BLL
                         if (model.ID > 0)
                         {
                             RemoveCache(model.ModelType);
-                            jar.Set(true, 10004, "操作成功！", model);
+                            result.Set(true, 10004, "操作成功！", model);
                         }
                         else
                         {
-                            jar.Set(false, 10005, "操作失败！");
+                            result.Set(false, 10005, "操作失败！");
                         }
                     }
                 }
             }
-            return jar;
+            return result;
         }
         /// <summary>
         /// 更新数据
@@ -338,28 +338,28 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static ResultModel Update(MemberUsersAccount model, long webId)
         {
-            ResultModel jar = new ResultModel(Command);
+            ResultModel result = new ResultModel(Command);
             if (model == null)
             {
-                jar.Set(false, 20000, "获取信息失败！");
+                result.Set(false, 20000, "获取信息失败！");
             }
             else
             {
-                jar = GetFormValidator(webId, "1").Check(model);
-                if (jar.success)
+                result = GetFormValidator(webId, "1").Check(model);
+                if (result.success)
                 {
-                    jar.Set(Command);
+                    result.Set(Command);
                     if (model.ValidList != RegexEnum.无验证 && string.IsNullOrWhiteSpace(model.ValidError))
                     {
-                        jar.Set(false, 20001, "请输入正则错误提示!");
+                        result.Set(false, 20001, "请输入正则错误提示!");
                     }
                     else if (!string.IsNullOrWhiteSpace(model.EqFieldKey) && string.IsNullOrWhiteSpace(model.EqFieldError))
                     {
-                        jar.Set(false, 1007, "请输入相等字段错误提示!");
+                        result.Set(false, 1007, "请输入相等字段错误提示!");
                     }
                     else if (WebInfoManager.GetModelbyCacheId(webId) == null)
                     {
-                        jar.Set(false, 20002, "当前目录不存在，请刷新后再试！");
+                        result.Set(false, 20002, "当前目录不存在，请刷新后再试！");
                     }
                     else
                     {
@@ -368,14 +368,14 @@ namespace Lanravia.BLL
                         // name without error.
                         if (getmodel != null && getmodel.ID != model.ID)
                         {
-                            jar.Set(false, 20003, "该字段信息已存在!");
+                            result.Set(false, 20003, "该字段信息已存在!");
                         }
                         else
                         {
                             getmodel = GetModelbyId(model.ID);
                             if (getmodel == null)
                             {
-                                jar.Set(false, 20004, "未找到该信息！");
+                                result.Set(false, 20004, "未找到该信息！");
                             }
                             else
                             {
@@ -391,18 +391,18 @@ namespace Lanravia.BLL
                                 {
                                     RemoveCache(oldType);
                                     RemoveCache(model.ModelType);
-                                    jar.Set(true, 20005, "操作成功！", getmodel);
+                                    result.Set(true, 20005, "操作成功！", getmodel);
                                 }
                                 else
                                 {
-                                    jar.Set(false, 20006, "操作失败！");
+                                    result.Set(false, 20006, "操作失败！");
                                 }
                             }
                         }
                     }
                 }
             }
-            return jar;
+            return result;
         }
 
         /// <summary>

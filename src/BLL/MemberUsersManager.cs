@@ -41,7 +41,7 @@ namespace Lanravia.BLL
                     m => groupDictionary.GetStringValue(m.MemberUserGroupId)), false, "center", 60))
                 .AddGridColumn(new GridColumn("状态", "Status", GridServiceFun.Creat<Lanravia.Models.MemberUsers>(
                     m => statusList.Lanravia_GetOrDefault(m.Status.ToString())), false, "center", 60))
-                .AddGridColumn(new GridColumn("注册时间", "SddTime", Lanravia.GridServiceFun.Creat<Lanravia.Models.MemberUsers>(m => m.AddTime.FormatTime()), false, "center", 120))
+                .AddGridColumn(new GridColumn("注册时间", "AddTime", Lanravia.GridServiceFun.Creat<Lanravia.Models.MemberUsers>(m => m.AddTime.FormatTime()), false, "center", 120))
                 .AddGridColumn(new GridColumn("注册IP", "AddIp", Lanravia.GridServiceFun.Creat<Lanravia.Models.MemberUsers>(m => m.AddIp), false, "center", 100));
 
             var admin = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
@@ -293,14 +293,14 @@ namespace Lanravia.BLL
                 }
 
                 model.UserPass = MemberUsersManager.EncodingUserPass(model.UserPass);
-                var sddTime = TimeHelper.Now;
-                var sddIp = IPUrlHelper.GetIP();
-                model.AddTime = sddTime;
-                model.AddIp = sddIp;
-                model.ExTime = sddTime;
-                model.ExIp = sddIp;
-                model.LastTime = sddTime;
-                model.LastIp = sddIp;
+                var addTime = TimeHelper.Now;
+                var addIp = IPUrlHelper.GetIP();
+                model.AddTime = addTime;
+                model.AddIp = addIp;
+                model.ExTime = addTime;
+                model.ExIp = addIp;
+                model.LastTime = addTime;
+                model.LastIp = addIp;
                 model.ID = DAL.MemberUsersServices.Insert(model);
                 if (model.ID > 0)
                 {
@@ -419,25 +419,25 @@ namespace Lanravia.BLL
             }
             else
             {
-                System.Int32 num = 0; //删除成功的条数
-                System.Int32 num2 = 0; //删除失败的条数
+                int successCount = 0; //删除成功的条数
+                int errorCount = 0; //删除失败的条数
                 foreach (var id in idlist)
                 {
                     if (DeleteById(id).success)
                     {
-                        ++num;
+                        ++successCount;
                     }
                     else
                     {
-                        ++num2;
+                        ++errorCount;
                     }
                 }
-                if (num > 0 && num2 > 0)
-                    result.Set(true, 0, "成功删除" + num.ToString() + "条信息，有" + num2.ToString() + "条删除失败！");
-                else if (num2 > 0)
-                    result.Set(false, 0, "删除" + num2.ToString() + "条信息失败！");
-                else if (num > 0)
-                    result.Set(true, 0, "成功删除" + num.ToString() + "条信息！");
+                if (successCount > 0 && errorCount > 0)
+                    result.Set(true, 0, "成功删除" + successCount.ToString() + "条信息，有" + errorCount.ToString() + "条删除失败！");
+                else if (errorCount > 0)
+                    result.Set(false, 0, "删除" + errorCount.ToString() + "条信息失败！");
+                else if (successCount > 0)
+                    result.Set(true, 0, "成功删除" + successCount.ToString() + "条信息！");
                 else
                     result.Set(false, 0, "没有要删除的信息！");
             }

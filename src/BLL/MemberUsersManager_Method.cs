@@ -283,26 +283,26 @@ namespace Lanravia.BLL
                     {
                         result.Set(Command + "Register");
 
-                        var sddTime = TimeHelper.Now;
-                        var sddIp = IPUrlHelper.GetIP();
+                        var addTime = TimeHelper.Now;
+                        var addIp = IPUrlHelper.GetIP();
                         var model = new MemberUsers()
                         {
                             MemberUserGroupId = MemberUserGroupManager.GetGroupIdbyDefault(),
                             Mobile = "", 
                             UserPass = EncodingUserPass(remodel.UserPass),
-                            AddTime = sddTime,
-                            AddIp = sddIp,
-                            ExTime = sddTime,
-                            ExIp = sddIp,
-                            LastTime = sddTime,
-                            LastIp = sddIp,
+                            AddTime = addTime,
+                            AddIp = addIp,
+                            ExTime = addTime,
+                            ExIp = addIp,
+                            LastTime = addTime,
+                            LastIp = addIp,
                             Status = true, 
                             FirstName = remodel.FirstName ?? "",
                             LastName = remodel.LastName ?? "",
                             Avatar = "/scripts/images/avatar.png",
                             Email = remodel.Email ?? "",
                             ErrLoginCount = 0,
-                            ErrLoginTime = sddTime,
+                            ErrLoginTime = addTime,
                             CountryCode=""
                         };
                         model.ID = DAL.MemberUsersServices.Insert(model);

@@ -135,19 +135,19 @@ namespace Lanravia.BLL
                 // still starts the resend interval but is not counted by the IP or address limits.
                 if (EmailHelper.CheckStatus().Key)
                 {
-                    var temp = EmailHelper.Send(EmailHelper.Option.EditEmailTemplateID, emailModel.Email, new Dictionary<string, string>() {
+                    var sendResult = EmailHelper.Send(EmailHelper.Option.EditEmailTemplateID, emailModel.Email, new Dictionary<string, string>() {
                         {"{Email}", emailModel.Email},
                         {"{Code}", emailModel.VerifyCode }
                     });
                     // Storing the send outcome sets ResultStatus. The rate counters depend on this
                     // value, so a failed Update here leaves the row uncounted.
-                    emailModel.ResultStatus = temp.Key;
-                    emailModel.Result = temp.Value;
+                    emailModel.ResultStatus = sendResult.Key;
+                    emailModel.Result = sendResult.Value;
                     UserEmailValidateServices.Update(emailModel);
                     // The caller gets a copy with an empty VerifyCode, so the code reaches the
                     // user only by email.
-                    if (temp.Key) result.Set(true, 9003, "当前邮箱验证码发送成功！", WithoutVerifyCode(emailModel));
-                    else result.Set(false, 0, temp.Value);
+                    if (sendResult.Key) result.Set(true, 9003, "当前邮箱验证码发送成功！", WithoutVerifyCode(emailModel));
+                    else result.Set(false, 0, sendResult.Value);
                 }
                 else result.Set(false, 9004, "邮件功能暂时关闭，我们正在努力更新！");
             }
@@ -353,15 +353,15 @@ namespace Lanravia.BLL
             {
                 if (EmailHelper.CheckStatus().Key)
                 {
-                    var temp = EmailHelper.Send(EmailHelper.Option.EditEmailTemplateID, emailModel.Email, new Dictionary<string, string>() {
+                    var sendResult = EmailHelper.Send(EmailHelper.Option.EditEmailTemplateID, emailModel.Email, new Dictionary<string, string>() {
                         {"{Email}", emailModel.Email},
                         {"{Code}", emailModel.VerifyCode }
                     });
-                    emailModel.ResultStatus = temp.Key;
-                    emailModel.Result = temp.Value;
+                    emailModel.ResultStatus = sendResult.Key;
+                    emailModel.Result = sendResult.Value;
                     UserEmailValidateServices.Update(emailModel);
-                    if (temp.Key) result.Set(true, 9105, "新邮箱验证码发送成功！", WithoutVerifyCode(emailModel));
-                    else result.Set(false, 0, temp.Value);
+                    if (sendResult.Key) result.Set(true, 9105, "新邮箱验证码发送成功！", WithoutVerifyCode(emailModel));
+                    else result.Set(false, 0, sendResult.Value);
                 }
                 else result.Set(false, 9106, "邮件功能暂时关闭，我们正在努力更新！");
             }
@@ -670,15 +670,15 @@ namespace Lanravia.BLL
             {
                 if (EmailHelper.CheckStatus().Key)
                 {
-                    var temp = EmailHelper.Send(EmailHelper.Option.forgetTemplateID, emailModel.Email, new Dictionary<string, string>() {
+                    var sendResult = EmailHelper.Send(EmailHelper.Option.forgetTemplateID, emailModel.Email, new Dictionary<string, string>() {
                         {"{Email}", emailModel.Email},
                         {"{Code}", emailModel.VerifyCode }
                     });
-                    emailModel.ResultStatus = temp.Key;
-                    emailModel.Result = temp.Value;
+                    emailModel.ResultStatus = sendResult.Key;
+                    emailModel.Result = sendResult.Value;
                     UserEmailValidateServices.Update(emailModel);
-                    if (temp.Key) result.Set(true, 7004, "邮箱验证码发送成功！", WithoutVerifyCode(emailModel));
-                    else result.Set(false, 0, temp.Value);
+                    if (sendResult.Key) result.Set(true, 7004, "邮箱验证码发送成功！", WithoutVerifyCode(emailModel));
+                    else result.Set(false, 0, sendResult.Value);
                 }
                 else result.Set(false, 7005, "邮件功能暂时关闭，我们正在努力更新！");
             }
@@ -852,15 +852,15 @@ namespace Lanravia.BLL
             {
                 if (EmailHelper.CheckStatus().Key)
                 {
-                    var temp = EmailHelper.Send(EmailHelper.Option.regTemplateID, regModel.Email, new Dictionary<string, string>() {
+                    var sendResult = EmailHelper.Send(EmailHelper.Option.regTemplateID, regModel.Email, new Dictionary<string, string>() {
                         {"{Email}", regModel.Email},
                         {"{Code}", regModel.VerifyCode }
                     });
-                    regModel.ResultStatus = temp.Key;
-                    regModel.Result = temp.Value;
+                    regModel.ResultStatus = sendResult.Key;
+                    regModel.Result = sendResult.Value;
                     UserEmailValidateServices.Update(regModel);
-                    if (temp.Key) result.Set(true, 5003, "邮箱验证码发送成功！", WithoutVerifyCode(regModel));
-                    else result.Set(false, 0, temp.Value);
+                    if (sendResult.Key) result.Set(true, 5003, "邮箱验证码发送成功！", WithoutVerifyCode(regModel));
+                    else result.Set(false, 0, sendResult.Value);
                 }
                 else result.Set(false, 5004, "邮件功能暂时关闭，我们正在努力更新！");
             }
@@ -1334,12 +1334,12 @@ namespace Lanravia.BLL
         /// <param name="starTime"></param>
         /// <param name="endTime"></param>
         /// <returns></returns>
-        public static long GetIpCount(string ip, DateTime starTime, DateTime endTime)
+        public static long GetIpCount(string ip, DateTime startTime, DateTime endTime)
         {
-            // The window includes starTime and excludes endTime. Only rows with successful
+            // The window includes startTime and excludes endTime. Only rows with successful
             // delivery are counted.
             return MySystemData.MySystemDataServiceBase<UserEmailValidate>.GetCount(model => model.ResultStatus
-            && model.AddIp == ip && model.AddTime >= starTime && model.AddTime < endTime);
+            && model.AddIp == ip && model.AddTime >= startTime && model.AddTime < endTime);
         }
 
         /// <summary>
@@ -1349,12 +1349,12 @@ namespace Lanravia.BLL
         /// <param name="starTime"></param>
         /// <param name="endTime"></param>
         /// <returns></returns>
-        public static long GetUserCount(long userId, DateTime starTime, DateTime endTime)
+        public static long GetUserCount(long userId, DateTime startTime, DateTime endTime)
         {
             // Same window and delivery rules as GetIpCount, counted per account ID. Registration
             // rows all have UserID 0.
             return MySystemData.MySystemDataServiceBase<UserEmailValidate>.GetCount(model => model.ResultStatus
-            && model.UserID == userId && model.AddTime >= starTime && model.AddTime < endTime);
+            && model.UserID == userId && model.AddTime >= startTime && model.AddTime < endTime);
         }
 
         /// <summary>
@@ -1364,12 +1364,12 @@ namespace Lanravia.BLL
         /// <param name="starTime"></param>
         /// <param name="endTime"></param>
         /// <returns></returns>
-        public static long GetCountBy(string email, DateTime starTime, DateTime endTime)
+        public static long GetCountBy(string email, DateTime startTime, DateTime endTime)
         {
             // Email matching is an exact equality inside the query. Whether case is ignored
             // depends on the database collation.
             return MySystemData.MySystemDataServiceBase<UserEmailValidate>.GetCount(model => model.ResultStatus
-            && model.Email == email && model.AddTime >= starTime && model.AddTime < endTime);
+            && model.Email == email && model.AddTime >= startTime && model.AddTime < endTime);
         }
 
         #endregion

@@ -112,12 +112,12 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static ResultModel UploadFile(MemberUsers user, IFileUpload fileUpload, Enum.UserFilesType userImagesType, string fileName, bool isCache)
         {
-            ResultModel model = new ResultModel("UploadUserImage", 0, false);
+            ResultModel result = new ResultModel("UploadUserImage", 0, false);
             // A disabled account is refused like a missing one, so no record is written for it.
             if (user == null || !user.Status)
             {
-                model.Set(false, 1001, "未找到您的账户信息！", null, false);
-                return model;
+                result.Set(false, 1001, "未找到您的账户信息！", null, false);
+                return result;
             }
 
             UserFiles data = new UserFiles();
@@ -153,13 +153,13 @@ namespace Lanravia.BLL
             data.ID = UserFilesServices.Insert(data);
             if (data.ID > 0)
             {
-                model.Set(true, 1005, "保存成功！", null, false);
+                result.Set(true, 1005, "保存成功！", null, false);
             }
             else
             {
-                model.Set(false, 1006, "保存失败！", null, false);
+                result.Set(false, 1006, "保存失败！", null, false);
             }
-            return model;
+            return result;
 
 
 
@@ -169,7 +169,7 @@ namespace Lanravia.BLL
 
         public static  ResultModel DeleteById(long id)
         {
-            ResultModel model = new ResultModel(Command, 0, false);
+            ResultModel result = new ResultModel(Command, 0, false);
 
             var data = GetModelbyId(id);
 
@@ -177,8 +177,8 @@ namespace Lanravia.BLL
             // existed, does not show up as an error in DeleteList.
             if (data == null)
             {
-                model.Set(true, 4000, "该信息已删除！", null, false);
-                return model;
+                result.Set(true, 4000, "该信息已删除！", null, false);
+                return result;
             }
 
 
@@ -191,43 +191,43 @@ namespace Lanravia.BLL
             {
                 // The file is removed from storage before the record, so a failed storage delete
                 // leaves the record in place and the delete can be retried. The delete result
-                // replaces the model, so its message and code are returned as they stand when it
+                // replaces the result, so its message and code are returned as they stand when it
                 // fails.
-                model= uploadFile.Delete(data.FilePath);
-                if(model.success)
+                result= uploadFile.Delete(data.FilePath);
+                if(result.success)
                 {
                     // Resets the command name on the result returned by the storage delete, so the
                     // caller sees this manager's command rather than the uploader's.
-                    model.Set(Command);
+                    result.Set(Command);
                     if (UserFilesServices.DeletebyId(id))
                     {
-                        model.Set(true, 4002, "操作成功！", null, false);
+                        result.Set(true, 4002, "操作成功！", null, false);
                     }
                     else
                     {
                         // The file is already gone from storage at this point, so the record now
                         // points at a missing file.
-                        model.Set(false, 4003, "记录更新失败！", null, false);
+                        result.Set(false, 4003, "记录更新失败！", null, false);
                     }
 
                 }
             }
             else
             {
-                model.Set(false, 4001, "文件删除失败！", null, false);
+                result.Set(false, 4001, "文件删除失败！", null, false);
             }
 
-            return model;
+            return result;
         }
 
         public static ResultModel DeleteList(IList<long> idlist)
         {
-            ResultModel model = new ResultModel(Command, 0, false);
+            ResultModel result = new ResultModel(Command, 0, false);
             if (idlist == null || idlist.Count == 0)
             {
-                model.Set(false, 5000, "请选择要删除的信息！", null, false);
+                result.Set(false, 5000, "请选择要删除的信息！", null, false);
 
-                return model;
+                return result;
             }
 
 
@@ -256,26 +256,26 @@ namespace Lanravia.BLL
             // every delete failed.
             if (successCount > 0 && errorCount > 0)
             {
-                model.Set(true, 0, "成功删除" + successCount + "条信息，有" + errorCount + "条删除失败！", null, false);
+                result.Set(true, 0, "成功删除" + successCount + "条信息，有" + errorCount + "条删除失败！", null, false);
             }
             else if (errorCount > 0)
             {
-                model.Set(false, 0, "删除" + errorCount + "条信息失败！", null, false);
+                result.Set(false, 0, "删除" + errorCount + "条信息失败！", null, false);
             }
             else if (successCount > 0)
             {
-                model.Set(true, 0, "成功删除" + successCount + "条信息！", null, false);
+                result.Set(true, 0, "成功删除" + successCount + "条信息！", null, false);
             }
             else
             {
                 // Reached only if the list held no ids, which the guard above already returns for.
-                model.Set(false, 0, "没有要删除的信息！", null, false);
+                result.Set(false, 0, "没有要删除的信息！", null, false);
             }
 
 
 
 
-            return model;
+            return result;
         }
         public static UserFiles GetModelbyId(long ID)
         {

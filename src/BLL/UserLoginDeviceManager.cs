@@ -330,11 +330,11 @@ namespace Lanravia.BLL
                 {
                     // The session and cookie keep the hashed token, never the raw AccessToken,
                     // which is why later reads call CheckLogin with isEncrypt false.
-                    MyDictionary<string, string> model2 = new MyDictionary<string, string>() {
+                    MyDictionary<string, string> authorizeData = new MyDictionary<string, string>() {
                         { "userId", userId.ToString() },
                         { "accessToken", accessToken }
                     };
-                    AuthorizeIHelper.SetAuthorize(Command, model2, false);
+                    AuthorizeIHelper.SetAuthorize(Command, authorizeData, false);
                 }
                 myreturn.Set(true, 2002, "登录成功！", model);
             }
@@ -504,10 +504,10 @@ namespace Lanravia.BLL
         {
             ResultModel myreturn = new ResultModel(Command, 0);
             //判断ID
-            var myIdModel = GetModelbyId(Id);
+            var model = GetModelbyId(Id);
             // Deleting a missing ID reports success with code 5000, so repeated deletes are
             // harmless.
-            if (myIdModel == null)
+            if (model == null)
             {
                 myreturn.Set(true, 5000, "操作成功！", 0);
             }
@@ -515,7 +515,7 @@ namespace Lanravia.BLL
             {
                 if (UserLoginDeviceServices.DeletebyId(Id))
                 {
-                    RemoveCache(myIdModel.UserID);
+                    RemoveCache(model.UserID);
                     myreturn.Set(true, 5002, "用户设备已删除！");
                 }
                 else

@@ -468,10 +468,10 @@ namespace Lanravia.BLL
             if (string.IsNullOrWhiteSpace(mobile))
                 return null;
 
-            var idList = GetAllList(1, li => li.SendType == validateType && li.CountryCode == countryCode && li.Mobile == mobile, m => m.AddTime, true);
-            if (idList != null && idList.Count > 0)
+            var list = GetAllList(1, li => li.SendType == validateType && li.CountryCode == countryCode && li.Mobile == mobile, m => m.AddTime, true);
+            if (list != null && list.Count > 0)
             {
-                return idList[0];
+                return list[0];
             }
             else
             {
@@ -487,10 +487,10 @@ namespace Lanravia.BLL
             if (string.IsNullOrWhiteSpace(mobile))
                 return null;
 
-            var idList = GetAllList(1, li => li.CountryCode == countryCode && li.Mobile == mobile, m => m.AddTime, true);
-            if (idList != null && idList.Count > 0)
+            var list = GetAllList(1, li => li.CountryCode == countryCode && li.Mobile == mobile, m => m.AddTime, true);
+            if (list != null && list.Count > 0)
             {
-                return idList[0];
+                return list[0];
             }
             else
             {
@@ -563,9 +563,9 @@ namespace Lanravia.BLL
         /// <param name="ip">IP地址</param>
         /// <param name="starTime">开始时间</param>
         /// <param name="endTime">结束时间</param>
-        public static long GetIpCount(string ip, DateTime starTime, DateTime endTime)
+        public static long GetIpCount(string ip, DateTime startTime, DateTime endTime)
         {
-            return GetCount(model => model.ResultStatus && model.AddIp == ip && model.AddTime >= starTime && model.AddTime < endTime);
+            return GetCount(model => model.ResultStatus && model.AddIp == ip && model.AddTime >= startTime && model.AddTime < endTime);
         }
 
         /// <summary>
@@ -574,9 +574,9 @@ namespace Lanravia.BLL
         /// <param name="userId">用户Id</param>
         /// <param name="starTime">开始时间</param>
         /// <param name="endTime">结束时间</param>
-        public static long GetUserCount(long userId, DateTime starTime, DateTime endTime)
+        public static long GetUserCount(long userId, DateTime startTime, DateTime endTime)
         {
-            return GetCount(model => model.ResultStatus && model.UserID == userId && model.AddTime >= starTime && model.AddTime < endTime);
+            return GetCount(model => model.ResultStatus && model.UserID == userId && model.AddTime >= startTime && model.AddTime < endTime);
         }
 
         /// <summary>
@@ -585,9 +585,9 @@ namespace Lanravia.BLL
         /// <param name="mobile">手机号码</param>
         /// <param name="starTime">开始时间</param>
         /// <param name="endTime">结束时间</param>
-        public static long GetCountBy(string mobile, DateTime starTime, DateTime endTime)
+        public static long GetCountBy(string mobile, DateTime startTime, DateTime endTime)
         {
-            return GetCount(model => model.ResultStatus && model.Mobile == mobile && model.AddTime >= starTime && model.AddTime < endTime);
+            return GetCount(model => model.ResultStatus && model.Mobile == mobile && model.AddTime >= startTime && model.AddTime < endTime);
         }
     }
 }

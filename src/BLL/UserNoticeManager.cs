@@ -98,10 +98,10 @@ namespace Lanravia.BLL
         /// </summary>
         public static MyDictionary<string, string> GetIsReadDictionary()
         {
-            MyDictionary<string, string> _DictionaryIsFree = new MyDictionary<string, string>();
-            _DictionaryIsFree.Add(true.ToString(), "已读");
-            _DictionaryIsFree.Add(false.ToString(), "未读");
-            return _DictionaryIsFree;
+            MyDictionary<string, string> dictionary = new MyDictionary<string, string>();
+            dictionary.Add(true.ToString(), "已读");
+            dictionary.Add(false.ToString(), "未读");
+            return dictionary;
         }
 
         public static FormValidator GetFormValidator(string groupName, bool isInsert = false)
@@ -189,13 +189,13 @@ namespace Lanravia.BLL
                     }
                     else
                     {
-                        List<UserNotice> l = new List<UserNotice>();
+                        List<UserNotice> noticeList = new List<UserNotice>();
                         foreach (var userId in userIdList)
                         {
                             // ID is reset to 0 so each copy is stored as a new row rather than
                             // reusing the submitted model's key. Duplicate IDs in the list are not
                             // removed, so "3,3" gives user 3 two notices.
-                            l.Add(new UserNotice
+                            noticeList.Add(new UserNotice
                             {
                                 ID = 0,
                                 UserID = userId,
@@ -212,7 +212,7 @@ namespace Lanravia.BLL
                         }
                         // All per-user rows go in one InsertList call; the result reports only its
                         // single success or failure, with no per-user outcome.
-                        if (UserNoticeServices.InsertList(l))
+                        if (UserNoticeServices.InsertList(noticeList))
                         {
                             _result.Set(true, 1000, "操作成功！");
                         }
@@ -233,25 +233,25 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static ResultModel DeleteList(IList<long> idlist)
         {
-            ResultModel _resut = new ResultModel(Command, 0);
+            ResultModel _result = new ResultModel(Command, 0);
             // A null or empty list is rejected before any data call, so DeleteList never runs with
             // nothing to delete.
             if (idlist == null || idlist.Count == 0)
             {
-                _resut.Set(false, 4000, "请选择要删除的信息！");
+                _result.Set(false, 4000, "请选择要删除的信息！");
             }
             else
             {
                 if (UserNoticeServices.DeleteList(idlist))
                 {
-                    _resut.Set(true, 4002, "操作成功！");
+                    _result.Set(true, 4002, "操作成功！");
                 }
                 else
                 {
-                    _resut.Set(false, 4003, "操作失败！");
+                    _result.Set(false, 4003, "操作失败！");
                 }
             }
-            return _resut;
+            return _result;
         }
 
         /// <summary>
@@ -262,11 +262,11 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static ResultModel UpdateRead(long userId, long id)
         {
-            ResultModel _resut = new ResultModel(Command, 0);
+            ResultModel _result = new ResultModel(Command, 0);
             UserNotice model = GetModelbyId(id);
             if (model == null)
             {
-                _resut.Set(false, 5000, "未找到该消息！");
+                _result.Set(false, 5000, "未找到该消息！");
             }
             else
             {
@@ -275,7 +275,7 @@ namespace Lanravia.BLL
                 // 5000).
                 if (model.UserID != userId)
                 {
-                    _resut.Set(false, 5001, "未找到该消息！");
+                    _result.Set(false, 5001, "未找到该消息！");
                 }
                 else
                 {
@@ -283,7 +283,7 @@ namespace Lanravia.BLL
                     // read time and address are kept and repeated calls are harmless.
                     if (model.IsRead)
                     {
-                        _resut.Set(true, 5002, "该消息已读", model);
+                        _result.Set(true, 5002, "该消息已读", model);
                     }
                     else
                     {
@@ -294,16 +294,16 @@ namespace Lanravia.BLL
                         // result carries no model, so callers should not use the modified object.
                         if (UserNoticeServices.Update(model))
                         {
-                            _resut.Set(true, 5003, "操作成功！", model);
+                            _result.Set(true, 5003, "操作成功！", model);
                         }
                         else
                         {
-                            _resut.Set(false, 5004, "操作失败！");
+                            _result.Set(false, 5004, "操作失败！");
                         }
                     }
                 }
             }
-            return _resut;
+            return _result;
         }
 
         /// <summary>

@@ -238,12 +238,12 @@ namespace Lanravia.Controllers
 
 
             AuthorizeIdentity<PermissionsAdmin> permissionAdmin = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
-            List<long> id = PostHelper.GetLongList("id");
+            List<long> ids = PostHelper.GetLongList("id");
 
 
-            // A missing or empty id list is rejected with code 10000 before any log entry or
+            // A missing or empty ids list is rejected with code 10000 before any log entry or
             // delete is attempted.
-            if (id == null || id.Count == 0)
+            if (ids == null || ids.Count == 0)
             {
                 resultModel.Set(false, 10000, "请选择要操作的信息", null);
                 return resultModel.SetCurrentPostLang();
@@ -252,13 +252,13 @@ namespace Lanravia.Controllers
 
             // All requested IDs are serialized into the log text, so one entry covers the whole
             // batch.
-            string logDes = "删除信息参数置参数信息[ID:" + JsonHelper.ToJsonString(id) + "]资料";
+            string logDes = "删除信息参数置参数信息[ID:" + JsonHelper.ToJsonString(ids) + "]资料";
 
 
 
             // The whole list is handed to DeleteList in a single call; success or failure is
             // logged once for the batch.
-            resultModel = MemberUsersAccountManager.DeleteList(id, webId);
+            resultModel = MemberUsersAccountManager.DeleteList(ids, webId);
             if (resultModel.success == true)
             {
                 PermissionsLogManager.Insert(PermissionsLogType.MemberUsersAccountLogType.MemberUsersAccount,
@@ -293,23 +293,23 @@ namespace Lanravia.Controllers
 
 
             AuthorizeIdentity<PermissionsAdmin> permissionAdmin = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
-            List<long> id = PostHelper.GetLongList("id");
+            List<long> ids = PostHelper.GetLongList("id");
 
 
             // Same empty-selection guard as delete, also answering with code 10000.
-            if (id == null || id.Count == 0)
+            if (ids == null || ids.Count == 0)
             {
                 resultModel.Set(false, 10000, "请选择要操作的信息", null);
                 return resultModel.SetCurrentPostLang();
             }
 
 
-            string logDes = "复制信息参数[ID:" + JsonHelper.ToJsonString(id) + "]资料";
+            string logDes = "复制信息参数[ID:" + JsonHelper.ToJsonString(ids) + "]资料";
 
 
 
             // Unlike delete, CopyList is not given webId.
-            resultModel = BLL.MemberUsersAccountManager.CopyList(id);
+            resultModel = BLL.MemberUsersAccountManager.CopyList(ids);
             if (resultModel.success == true)
             {
                 PermissionsLogManager.Insert(PermissionsLogType.MemberUsersAccountLogType.MemberUsersAccount,

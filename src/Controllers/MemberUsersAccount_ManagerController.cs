@@ -101,14 +101,14 @@ namespace Lanravia.Controllers
             #region 添加表单Html
             // A missing or unknown id leads to the else branch below, not to a 404.
             long id = GetHelper.GetLong("id");
-            MemberUsersAccount article = BLL.MemberUsersAccountManager.GetModelbyId(id);
+            MemberUsersAccount userAccount = BLL.MemberUsersAccountManager.GetModelbyId(id);
 
 
-            if (article != null)
+            if (userAccount != null)
             {
                 // The form posts to the API's MemberUsersAccountEdit action, so the field set here
                 // must match the validator that action reads back with the same webId and "1".
-                var addForm = SystemUIHelper.ToSetHtml(BLL.MemberUsersAccountManager.GetFormValidator(webId,"1").SetPostFormValidator(BLL.MemberUsersAccountManager.apiController, "MemberUsersAccountEdit", "", "", "", false, "", "", true, true), article);
+                var addForm = SystemUIHelper.ToSetHtml(BLL.MemberUsersAccountManager.GetFormValidator(webId,"1").SetPostFormValidator(BLL.MemberUsersAccountManager.apiController, "MemberUsersAccountEdit", "", "", "", false, "", "", true, true), userAccount);
 
                 model.FormItemList = new HtmlString(addForm.Value);
 
@@ -120,9 +120,9 @@ namespace Lanravia.Controllers
 
                 // With no stored entry an empty form is still rendered so the page layout stays
                 // intact; the alert script below tells the user and navigates back.
-                article = new MemberUsersAccount();
+                userAccount = new MemberUsersAccount();
 
-                var addForm = SystemUIHelper.ToSetHtml(BLL.MemberUsersAccountManager.GetFormValidator(webId,"1").SetPostFormValidator(BLL.MemberUsersAccountManager.apiController, "MemberUsersAccountEdit", "", "", "", false, "", "", true, true), article);
+                var addForm = SystemUIHelper.ToSetHtml(BLL.MemberUsersAccountManager.GetFormValidator(webId,"1").SetPostFormValidator(BLL.MemberUsersAccountManager.apiController, "MemberUsersAccountEdit", "", "", "", false, "", "", true, true), userAccount);
 
                 model.FormItemList = new HtmlString(addForm.Value);
 

@@ -119,8 +119,8 @@ namespace Lanravia.Controllers
             StringBuilder sb = new StringBuilder();
             sb.Append(ScriptHelper.GetInIframeScript(dataModel.GetSysUrl()));
             // A blank model gives an empty add form. The form posts to MemberUserGroupAdd.
-            MemberUserGroup yunyingController = new MemberUserGroup();
-            var result = Lanravia.BLL.MemberUserGroupManager.GetFormValidator("1").SetPostFormValidator("Member_ApiManager", "MemberUserGroupAdd", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(yunyingController);
+            MemberUserGroup model = new MemberUserGroup();
+            var result = Lanravia.BLL.MemberUserGroupManager.GetFormValidator("1").SetPostFormValidator("Member_ApiManager", "MemberUserGroupAdd", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(model);
             dataModel.FormItemList = new HtmlString(result.Value);
             sb.Append(ScriptHelper.GetScriptPath(SystemUIHelper.GetRequiredScriptList(true).Lanravia_AddRangeOrCover(result.Key)));
 
@@ -254,13 +254,13 @@ namespace Lanravia.Controllers
 
             StringBuilder sb = new StringBuilder();
             sb.Append(ScriptHelper.GetInIframeScript(dataModel.GetSysUrl()));
-            MemberUsers yunyingController = new MemberUsers();
+            MemberUsers model = new MemberUsers();
             // New users start with the default avatar image shown in the form.
-            yunyingController.Avatar = "/scripts/images/avatar.png";
+            model.Avatar = "/scripts/images/avatar.png";
 
             // The form posts to MemberUsersAdd on Member_ApiManager. It passes true as the second
             // argument to GetFormValidator, where the edit page passes false.
-            var result = Lanravia.BLL.MemberUsersManager.GetFormValidator("1", true).SetPostFormValidator("Member_ApiManager", "MemberUsersAdd", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(yunyingController);
+            var result = Lanravia.BLL.MemberUsersManager.GetFormValidator("1", true).SetPostFormValidator("Member_ApiManager", "MemberUsersAdd", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(model);
             dataModel.FormItemList = new HtmlString(result.Value);
             sb.Append(ScriptHelper.GetScriptPath(SystemUIHelper.GetRequiredScriptList(true).Lanravia_AddRangeOrCover(result.Key)));
             // Same province, city and area cascade as on the edit page, so both forms fill address
@@ -422,10 +422,10 @@ namespace Lanravia.Controllers
 
             StringBuilder sb = new StringBuilder();
             sb.Append(ScriptHelper.GetInIframeScript(dataModel.GetSysUrl()));
-            UserNotice yunyingController = new UserNotice();
+            UserNotice model = new UserNotice();
             // A blank notice gives an empty add form. The form posts to UserNoticeAdd on
             // Member_ApiManager.
-            var result = Lanravia.BLL.UserNoticeManager.GetFormValidator("1", true).SetPostFormValidator("Member_ApiManager", "UserNoticeAdd", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(yunyingController);
+            var result = Lanravia.BLL.UserNoticeManager.GetFormValidator("1", true).SetPostFormValidator("Member_ApiManager", "UserNoticeAdd", "", "", "", false, "", "", true, true).SetLanguage(webModel.Language, webModel.AddEditTranslate).ToSetHtml(model);
             dataModel.FormItemList = new HtmlString(result.Value);
             sb.Append(ScriptHelper.GetScriptPath(SystemUIHelper.GetRequiredScriptList(true).Lanravia_AddRangeOrCover(result.Key)));
 

@@ -94,8 +94,8 @@ namespace Lanravia.Controllers
             // field passes null on to the manager.
             var result = new ResultModel("UploadRateImg");
             var user = AuthorizeIHelper.GetPrincipal<UserLoginDevice>();
-            MemberUsers models = MemberUsersManager.GetModelbyId(user.UserModel.UserID);
-            return MemberUsersManager.UploadUserRateImage(models, HttpContext.Current.Request.Files["FileData"], true).SetCurrentPostLang();
+            MemberUsers member = MemberUsersManager.GetModelbyId(user.UserModel.UserID);
+            return MemberUsersManager.UploadUserRateImage(member, HttpContext.Current.Request.Files["FileData"], true).SetCurrentPostLang();
         }
         #endregion
 

@@ -79,19 +79,19 @@ namespace Lanravia.DAL
           /// </summary>
           public static long Insert(UserLoginDevice model,bool isDeleteOther)
           {
-              List<DataExeHelper> dtp = new List<DataExeHelper>();
+              List<DataExeHelper> helpers = new List<DataExeHelper>();
               if (isDeleteOther) {
-                  dtp.Add(GetDeletebyUserId(model.UserID));
+                  helpers.Add(GetDeletebyUserId(model.UserID));
               }
               var insertHelper = WriteContext.GetInsert<UserLoginDevice>(TableName(), model, GetDataColumn(), WriteContext.GetPlaceholder("UserLoginDeviceID"));
-              dtp.Add(insertHelper);
-              var blocReturn = WriteContext.ExecuteNonQuery(dtp);
-              if (blocReturn.Key)
+              helpers.Add(insertHelper);
+              var result = WriteContext.ExecuteNonQuery(helpers);
+              if (result.Key)
               {
                   // The new ID is read from the result dictionary under the insert helper's
                   // SetParamName, the key tied to the "UserLoginDeviceID" placeholder. This only
                   // works when the batch reports success.
-                  return Convert.ToInt64(((Dictionary<string, object>)blocReturn.Value)[insertHelper.SetParamName]);
+                  return Convert.ToInt64(((Dictionary<string, object>)result.Value)[insertHelper.SetParamName]);
               }
               // Returns -1 when the batch fails, so callers must treat -1 as no row inserted.
               return -1;
@@ -102,10 +102,10 @@ namespace Lanravia.DAL
         /// </summary>
         public static Lanravia.Data.DataExeHelper GetDeletebyUserId(long userId)
         {
-            var deleteDep = new List<Lanravia.Data.DataExeWhereParam>(){
+            var whereParams = new List<Lanravia.Data.DataExeWhereParam>(){
                       new Data.DataExeWhereParam("userId",DataFieldCompareType.等于,DataFieldParamAs.Parameter,userId)
                   };
-            var dataHelper = WriteContext.GetDelete(TableName(), deleteDep);
+            var dataHelper = WriteContext.GetDelete(TableName(), whereParams);
             return new Lanravia.Data.DataExeHelper(dataHelper.Sql, dataHelper.ParameterArray, DataExeOption.ExecuteNonQuery, DataExeCompare.NullValue, -1);
         }
           public static long Insert(UserLoginDevice model)

@@ -147,16 +147,16 @@ namespace Lanravia.DAL
             // inserts nothing.
             var sbsql = new StringBuilder();
             sbsql.AppendFormat("INSERT INTO {0} (", TableName());
-            int x = 0;
+            int columnIndex = 0;
             foreach (KeyValuePair<string, bool> item in GetDataColumn())
             {
                 // A comma goes before every column name except the first.
-                if (x > 0)
+                if (columnIndex > 0)
                 {
                     sbsql.Append(",");
                 }
                 sbsql.AppendFormat(item.Key);
-                x++;
+                columnIndex++;
             }
             // The select list must match the column list position for position.
             sbsql.Append(") SELECT ");
@@ -178,9 +178,9 @@ namespace Lanravia.DAL
             }
             // The alias "a" must match the "a.ID" in the select list.
             sbsql.AppendFormat(" FROM {0} as a", MemberUsersServices.TableName());
-            var stmt = WriteContext.ExecuteNonQuery(new Data.DataExeHelper(sbsql.ToString(), parames));
+            var result = WriteContext.ExecuteNonQuery(new Data.DataExeHelper(sbsql.ToString(), parames));
             // Only the success flag is returned. The number of inserted rows is not reported.
-            return stmt.Key;
+            return result.Key;
         }
 
         /// <summary>

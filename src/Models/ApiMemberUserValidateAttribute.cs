@@ -125,20 +125,20 @@ namespace Lanravia.Models
                 return false;
             }
 
-            string url = dc.ToUrl(false, false);
-            url = EncodingHelper.GetMd5(url);
+            string sign = dc.ToUrl(false, false);
+            sign = EncodingHelper.GetMd5(sign);
 
-            string Url = IPUrlHelper.GetUrl() ?? "";
-            if (Url.IndexOf("?") > -1)
+            string path = IPUrlHelper.GetUrl() ?? "";
+            if (path.IndexOf("?") > -1)
             {
                 //去除个人参数
-                Url = Url.Substring(0, Url.IndexOf("?"));
+                path = path.Substring(0, path.IndexOf("?"));
             }
 
-            url += "&" + time.ToString("yyyy-MM-dd HH:mm:ss:fff") + Url.ToLower() + "YOUR_SIGN_SECRET";
+            sign += "&" + time.ToString("yyyy-MM-dd HH:mm:ss:fff") + path.ToLower() + "YOUR_SIGN_SECRET";
 
-            url = EncodingHelper.GetMd5(url);
-            return FixedTimeEquals(url, post_sign);
+            sign = EncodingHelper.GetMd5(sign);
+            return FixedTimeEquals(sign, post_sign);
         }
 
         private static bool FixedTimeEquals(string expected, string actual)
@@ -159,7 +159,7 @@ namespace Lanravia.Models
 
         public static bool CheckFireWall(string client_id)
         {
-            bool flag = false;
+            bool isAllowed = false;
             client_id = client_id ?? "";
             var list = PageClientIdSecurityManager.GetDictionary();
 
@@ -171,27 +171,27 @@ namespace Lanravia.Models
                     if (model.childIpOperate != Enum.ChildIpOperate.禁止访问)
                     {
                         var ips = PageIpSecurityManager.GetDictionary();
-                        string dIP = IPUrlHelper.GetIP();
-                        if (ips.Contains(dIP) == false)
+                        string ip = IPUrlHelper.GetIP();
+                        if (ips.Contains(ip) == false)
                         {
                             //没有
-                            PageIpSecurity parent = new PageIpSecurity();
-                            parent.ipAddress = dIP;
-                            parent.clientId = client_id;
-                            parent.comment = model.comment;
+                            PageIpSecurity ipSecurity = new PageIpSecurity();
+                            ipSecurity.ipAddress = ip;
+                            ipSecurity.clientId = client_id;
+                            ipSecurity.comment = model.comment;
                             if (model.childIpOperate == Enum.ChildIpOperate.临时拒绝访问)
                             {
                                 //添加ip到临时拒绝
-                                parent.banType = Enum.BanType.永久;
-                                parent.deblockingTime = new DateTime(1900, 1, 1);
+                                ipSecurity.banType = Enum.BanType.永久;
+                                ipSecurity.deblockingTime = new DateTime(1900, 1, 1);
                             }
                             else
                             {
                                 //添加ip到自动解除
-                                parent.banType = Enum.BanType.自动解除;
-                                parent.deblockingTime = TimeHelper.Now.AddMinutes(model.ipMinute);
+                                ipSecurity.banType = Enum.BanType.自动解除;
+                                ipSecurity.deblockingTime = TimeHelper.Now.AddMinutes(model.ipMinute);
                             }
-                            PageIpSecurityManager.Insert(parent);
+                            PageIpSecurityManager.Insert(ipSecurity);
                         }
 
                     }
@@ -201,10 +201,10 @@ namespace Lanravia.Models
             else
             {
                 //没有限制
-                flag = true;
+                isAllowed = true;
             }
 
-            return flag;
+            return isAllowed;
         }
 
         /// <summary>

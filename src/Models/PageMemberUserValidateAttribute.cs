@@ -77,20 +77,20 @@ namespace Lanravia.Models
                 return false;
             }
 
-            string url = dc.ToUrl(false, false);
-            url = EncodingHelper.GetMd5(url);
+            string sign = dc.ToUrl(false, false);
+            sign = EncodingHelper.GetMd5(sign);
 
-            string Url = IPUrlHelper.GetUrl() ?? "";
-            if (Url.IndexOf("?") > -1)
+            string path = IPUrlHelper.GetUrl() ?? "";
+            if (path.IndexOf("?") > -1)
             {
                 //去除个人参数
-                Url = Url.Substring(0, Url.IndexOf("?"));
+                path = path.Substring(0, path.IndexOf("?"));
             }
 
-            url += "&" + time.ToString("yyyy-MM-dd HH:mm:ss:fff") + Url.ToLower() + "YOUR_SIGN_SECRET";
+            sign += "&" + time.ToString("yyyy-MM-dd HH:mm:ss:fff") + path.ToLower() + "YOUR_SIGN_SECRET";
 
-            url = EncodingHelper.GetMd5(url);
-            return FixedTimeEquals(url, post_sign);
+            sign = EncodingHelper.GetMd5(sign);
+            return FixedTimeEquals(sign, post_sign);
         }
 
         private static bool FixedTimeEquals(string expected, string actual)
