@@ -299,7 +299,7 @@ namespace Lanravia.BLL
                             Status = true, 
                             FirstName = remodel.FirstName ?? "",
                             LastName = remodel.LastName ?? "",
-                            Avatar = "/scripts/images/avatar.png",
+                            Avatar = MemberUsers.UserDefaultAvatar,
                             Email = remodel.Email ?? "",
                             ErrLoginCount = 0,
                             ErrLoginTime = addTime,

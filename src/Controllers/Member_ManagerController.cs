@@ -256,7 +256,7 @@ namespace Lanravia.Controllers
             sb.Append(ScriptHelper.GetInIframeScript(dataModel.GetSysUrl()));
             MemberUsers model = new MemberUsers();
             // New users start with the default avatar image shown in the form.
-            model.Avatar = "/scripts/images/avatar.png";
+            model.Avatar = MemberUsers.UserDefaultAvatar;
 
             // The form posts to MemberUsersAdd on Member_ApiManager. It passes true as the second
             // argument to GetFormValidator, where the edit page passes false.
