@@ -152,12 +152,12 @@ namespace Lanravia.BLL
             if (!rs.success) { return rs; }
             rs.Set(Command);
             //验证名称是否存在
-            var de = GetModelbyTitle(model.Title);
+            var existing = GetModelbyTitle(model.Title);
             // A match on the record's own ID is allowed, so saving without renaming does not
             // report a duplicate.
-            if (de != null && de.ID != model.ID) { rs.Set(false, 2001, "该名称已存在！"); return rs; }
-            de = GetModelbyLevel(model.Level);
-            if (de != null && de.ID != model.ID) { rs.Set(false, 2005, "该级别已存在！"); return rs; }
+            if (existing != null && existing.ID != model.ID) { rs.Set(false, 2001, "该名称已存在！"); return rs; }
+            existing = GetModelbyLevel(model.Level);
+            if (existing != null && existing.ID != model.ID) { rs.Set(false, 2005, "该级别已存在！"); return rs; }
             //重新获取对象
             var oldmodel = GetModelbyId(model.ID);
             if (oldmodel == null) { rs.Set(false, 2002, "未找到该信息！"); return rs; }

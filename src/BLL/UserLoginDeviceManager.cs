@@ -95,10 +95,10 @@ namespace Lanravia.BLL
             );
 
             //是否有删除权限
-            var myPri = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
+            var principal = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
             // The delete button is added only when the current admin holds the
             // UserLoginDeviceDelete menu right.
-            if (myPri != null && myPri.UserModel != null && AdminHelper.CheckMenus(myPri.UserModel, Command + "Delete").success)
+            if (principal != null && principal.UserModel != null && AdminHelper.CheckMenus(principal.UserModel, Command + "Delete").success)
             {
                 myGrid.AddGridButton(
                     new GridButton("Member_ApiManager", Lanravia.Enum.GridButtonType.接口请求, "Delete", "删除", Command + "Delete", "delete", " ")
@@ -419,10 +419,10 @@ namespace Lanravia.BLL
         public static ResultModel LoginOut()
         {
             // With nobody signed in, sign-out still reports success with code 3001.
-            var myPri = AuthorizeIHelper.GetPrincipal<UserLoginDevice>();
-            if (myPri != null && myPri.UserModel != null)
+            var principal = AuthorizeIHelper.GetPrincipal<UserLoginDevice>();
+            if (principal != null && principal.UserModel != null)
             {
-                return LoginOut(myPri.UserModel.UserID, myPri.UserModel.AccessToken);
+                return LoginOut(principal.UserModel.UserID, principal.UserModel.AccessToken);
             }
             return new ResultModel(Command, 0).Set(true, 3001, "成功退出登录！");
         }
