@@ -97,7 +97,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job12_MemberLevels()
+        public void MemberLevels()
         {
             var r = Member("MemberUserGroupAdd", c => c.MemberUserGroupAdd(1), Form("Title", "Gold", "Level", "2"));
             Assert.True(r.success, r.showMessage);
@@ -119,7 +119,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job13_Members()
+        public void Members()
         {
             var group = MemberUserGroupServices.Insert(new MemberUserGroup { Title = "Silver", Level = 1 });
             var add = Form("CountryCode", "86", "Mobile", "13800000001", "Email", "alice@example.com", "UserName", "alice", "NickName", "Alice",
@@ -152,7 +152,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job14_MemberActivityLog()
+        public void MemberActivityLog()
         {
             MemberUserLogManager.Insert(MemberUsersLogType.登录, 1, "13800000001", "a@example.com", "alice", "登录成功！", "127.0.0.1");
             MemberUserLogManager.Insert(MemberUsersLogType.注册, 2, "13800000002", "b@example.com", "bob", "注册成功！", "127.0.0.1");
@@ -170,7 +170,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job15_UserCentreSettings()
+        public void UserCentreSettings()
         {
             var r = Member("UserConfig", c => c.UserConfig(1), Form("RegisterUrl", "29", "LoginUrl", "30"));
             Assert.True(r.success, r.showMessage);
@@ -184,7 +184,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job16_UploadedFiles()
+        public void UploadedFiles()
         {
             string url = "/upload/image/admintest/a.png";
             string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, url.TrimStart('/'));
@@ -205,7 +205,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job17_LoginDevices()
+        public void LoginDevices()
         {
             long a = UserLoginDeviceServices.Insert(new UserLoginDevice { UserID = 1, AccessToken = "A", DeviceType = deviceType.Web }, false);
             long b = UserLoginDeviceServices.Insert(new UserLoginDevice { UserID = 2, AccessToken = "B", DeviceType = deviceType.Android }, false);
@@ -222,7 +222,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job18_NoticesToChosenOrEveryMember()
+        public void NoticesToChosenOrEveryMember()
         {
             long a = AddMember("alice"), b = AddMember("bob"), c3 = AddMember("carol");
             var r = Member("UserNoticeAdd", c => c.UserNoticeAdd(1), Form("NoticeUserId", a + "," + c3, "Title", "Two", "Message", "Hi two", "NoticeName", "x"));
@@ -249,7 +249,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job19_UserPicker()
+        public void UserPicker()
         {
             long a = AddMember("alice"), b = AddMember("bob"), c3 = AddMember("carol");
             Func<UserNoticeSelectAjaxController, ResultModel> search = c => c.GetChosenSelectAjaxList(1, "", null, 1, 2);
@@ -269,7 +269,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job20_MemberFormFields()
+        public void MemberFormFields()
         {
             Func<MemberUsersAccount_ApiManagerController, ResultModel> add = c => c.MemberUsersAccountAdd(1);
             var form = Form("ModelType", "修改密码", "Title", "新密码", "Name", "UserPass", "DoNetControl", "PasswordInput", "Pid", "1", "IsDisplay", "True",

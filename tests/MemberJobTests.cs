@@ -153,7 +153,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job01_SignInWritesDeviceLogAndSession()
+        public void SignInWritesDeviceLogAndSession()
         {
             var m = NewMember();
             var session = Session("userlogin");
@@ -175,7 +175,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job02_SignOut()
+        public void SignOut()
         {
             NewMember();
             var session = SignIn(Session());
@@ -188,7 +188,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job03_UploadReviewPicture()
+        public void UploadReviewPicture()
         {
             var m = NewMember();
             var session = SignIn(Session());
@@ -222,7 +222,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job04_ChangePassword()
+        public void ChangePassword()
         {
             var m = NewMember();
             var session = SignIn(Session());
@@ -234,7 +234,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job05_EditProfileChangesOnlyFormFields()
+        public void EditProfileChangesOnlyFormFields()
         {
             var m = NewMember();
             var session = SignIn(Session("usereditinfo"));
@@ -250,7 +250,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job06_ChangeEmail()
+        public void ChangeEmail()
         {
             var m = NewMember();
             var session = SignIn(Session("usereditemail"));
@@ -271,7 +271,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job07_RegisterThenSignedIn()
+        public void RegisterThenSignedIn()
         {
             var session = Session("userreg");
             Request("/api/web/sendemailreg", session);
@@ -289,7 +289,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job08_ResetPasswordBySms()
+        public void ResetPasswordBySms()
         {
             var m = NewMember();
             var session = Session("userforget");
@@ -305,7 +305,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job09_ResetPasswordByEmail()
+        public void ResetPasswordByEmail()
         {
             var m = NewMember();
             var session = Session("userforget");
@@ -318,7 +318,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job10_PictureCodeKeptInSession()
+        public void PictureCodeKeptInSession()
         {
             var session = Session();
             var context = Request("/yzcode.ashx", session, null, "name=userreg");
@@ -332,7 +332,7 @@ namespace Lanravia.Member.Tests
         }
 
         [Fact]
-        public void Job11_MemberPageGetsSignedInMember()
+        public void MemberPageGetsSignedInMember()
         {
             var m = NewMember();
             foreach (bool signedIn in new[] { true, false })
